@@ -257,7 +257,7 @@ namespace ChefCommPlus.BusinessObjects
             if (menu.OvenConfiguration == null)
                 throw new Exception(string.Format("The menu requires an oven configuration named {0}.", _ovenConfigurationID));
             OvenCookMode ourMode = menu.OvenConfiguration.OvenRevision.OvenModel.LookupOvenCookMode(cookModeType);
-            MenuCookMode realizedMode = recipeEvent.GetRecipeCookMode(ourMode);
+            MenuRecipeCookMode realizedMode = recipeEvent.GetRecipeCookMode(ourMode);
             realizedMode.PercentPower = percentPower;
         }
 
@@ -269,7 +269,7 @@ namespace ChefCommPlus.BusinessObjects
                 throw new Exception(string.Format("The menu requires an oven configuration named {0}.", _ovenConfigurationID));
             }
             OvenCookMode ourMode = menu.OvenConfiguration.OvenRevision.OvenModel.LookupOvenCookMode(cookModeType);
-            MenuCookMode realizedMode = recipeEvent.GetRecipeCookMode(ourMode);
+            MenuRecipeCookMode realizedMode = recipeEvent.GetRecipeCookMode(ourMode);
             realizedMode.RangeValue = rangeValue;
         }
 
