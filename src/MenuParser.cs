@@ -418,10 +418,8 @@ namespace ChefCommPlus.BusinessObjects
                         .End(delegate
                         {
                             // This runs once all children are read and pops both the recipe and
-                            // its display names. The optional shelves and shelfNumber are passed
-                            // to int.Parse unconditionally, so parsing depends on what those
-                            // buffers hold at that point.
-                            SetRecipeSettings(_menuStack.Peek(), _recipeStack.Pop(), recipeName.ToString(), _displayNameStack.Pop().ToArray(), int.Parse(recipeCookTimeSeconds.ToString()), StringToBool(recipeOscRackOn.ToString()), int.Parse(recipeShelves.ToString()), int.Parse(recipeShelfNumber.ToString()), StringToBool(enhancedCookTime.ToString()), iconFile.ToString());
+                            // its display names. An absent shelves or shelfNumber reads as 0.
+                            SetRecipeSettings(_menuStack.Peek(), _recipeStack.Pop(), recipeName.ToString(), _displayNameStack.Pop().ToArray(), int.Parse(recipeCookTimeSeconds.ToString()), StringToBool(recipeOscRackOn.ToString()), int.Parse(recipeShelves.Length > 0 ? recipeShelves.ToString() : "0"), int.Parse(recipeShelfNumber.Length > 0 ? recipeShelfNumber.ToString() : "0"), StringToBool(enhancedCookTime.ToString()), iconFile.ToString());
                         })
                     )
                 )
