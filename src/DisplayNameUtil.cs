@@ -57,7 +57,7 @@ namespace ChefCommPlus.BusinessObjects
 					if (ovenModel.OvenModelID == "NGC" || ovenModel.OvenModelID == "DNK")
 						displayName.Add(line.TrimEnd(null));
 					else
-						displayName.Add(value.TrimEnd(null));
+						displayName.Add(line.TrimEnd(null));
 				}
 					
 			}

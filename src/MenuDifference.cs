@@ -31,7 +31,7 @@ namespace ChefCommPlus.BusinessObjects
 		{
 			_depDifferences.OnGet();
 			GroupDifference spot;
-			if (_groupDifferences.TryGetValue(groupItem, out spot))
+			if (groupItem != null && _groupDifferences.TryGetValue(groupItem, out spot))
 				return spot.Different;
 			// An item with no counterpart, or a null item, counts as different.
 			return true;
@@ -41,7 +41,7 @@ namespace ChefCommPlus.BusinessObjects
 		{
 			_depDifferences.OnGet();
 			RecipeDifference spot;
-			if (_recipeDifferences.TryGetValue(recipeItem, out spot))
+			if (recipeItem != null && _recipeDifferences.TryGetValue(recipeItem, out spot))
 				return spot.Different;
 			return true;
 		}
@@ -58,13 +58,14 @@ namespace ChefCommPlus.BusinessObjects
 				_groupDifferences.Clear();
 				_recipeDifferences.Clear();
 
-				// Only the positions both menus share are compared. Groups beyond the shorter list
-				// stay unmapped and count as different.
+				// Only the positions both menus share are compared. Groups beyond the shorter list,
+				// and empty slots, stay unmapped and count as different.
 				for (int i = 0; i < _first.GroupRoot.GroupItems.Count && i < _second.GroupRoot.GroupItems.Count; ++i)
 				{
 					GroupItem firstGroupItem = _first.GroupRoot.GroupItems[i];
 					GroupItem secondGroupItem = _second.GroupRoot.GroupItems[i];
-					AddDifferencesFromGroups(groupBin, recipeBin, firstGroupItem, secondGroupItem, _first.OvenConfiguration.OvenRevision.OvenModel);
+					if (firstGroupItem != null && secondGroupItem != null)
+						AddDifferencesFromGroups(groupBin, recipeBin, firstGroupItem, secondGroupItem, _first.OvenConfiguration.OvenRevision.OvenModel);
 				}
 			}
 		}
