@@ -18,7 +18,7 @@ namespace ChefCommPlus.BusinessObjects {
 		protected abstract EventType BeginRecipeEvent(CookbookType cookbook, RecipeType recipe, string sequence, string percentTime);
 		protected abstract void AddEventCookMode(CookbookType cookbook, RecipeType recipe, EventType recipeEvent, string cookMode, string percentPower);
 		protected abstract void EndRecipeEvent(CookbookType cookbook, RecipeType recipe, EventType recipeEvent);
-		protected abstract void EndRecipe(CookbookType cookbook, RecipeType recipe, string description, string notes, string quantity, string vessel, string cookTempUnits, string cookTempValue, string irCookTempUnits, string irCookTempValue, string courseType, string dishType, string foodSource, string foodManufacturer, string foodProductcode, string foodStartingState, string foodQuantity, string prep, string process, string comments, string image);
+		protected abstract void EndRecipe(CookbookType cookbook, RecipeType recipe, string description, string notes, string quantity, string vessel, string cookTempUnits, string cookTempValue, string irCookTempUnits, string irCookTempValue, string courseType, string dishType, string foodSource, string foodManufacturer, string foodProductcode, string foodWeightOz, string foodStartingState, string foodQuantity, string prep, string process, string comments, string image);
 		protected abstract void EndCookbook(CookbookType cookbook);
 		
 		/// <summary>
@@ -183,7 +183,7 @@ namespace ChefCommPlus.BusinessObjects {
 									// All detail fields are passed at the end of the recipe
 									// because elements such as description arrive after Begin. The
 									// recipe is popped here, balancing the push in Begin.
-									EndRecipe(_cookbookStack.Peek(), _recipeStack.Pop(), recipeDescription.ToString(), recipeNotes.ToString(), recipeQuantity.ToString(), recipeVessel.ToString(), recipeCookTempUnits.ToString(), recipeCookTempValue.ToString(), recipeIRCookTempUnits.ToString(), recipeIRCookTempValue.ToString(), recipeCourseType.ToString(), recipeDishType.ToString(), recipeFoodSource.ToString(), recipeFoodManufacturer.ToString(), recipeFoodProductCode.ToString(), recipeFoodStartingState.ToString(), recipeFoodQuantity.ToString(), recipePrep.ToString(), recipeProcess.ToString(), recipeComments.ToString(), recipeImage.ToString());
+									EndRecipe(_cookbookStack.Peek(), _recipeStack.Pop(), recipeDescription.ToString(), recipeNotes.ToString(), recipeQuantity.ToString(), recipeVessel.ToString(), recipeCookTempUnits.ToString(), recipeCookTempValue.ToString(), recipeIRCookTempUnits.ToString(), recipeIRCookTempValue.ToString(), recipeCourseType.ToString(), recipeDishType.ToString(), recipeFoodSource.ToString(), recipeFoodManufacturer.ToString(), recipeFoodProductCode.ToString(), recipeFoodWeightOz.ToString(), recipeFoodStartingState.ToString(), recipeFoodQuantity.ToString(), recipePrep.ToString(), recipeProcess.ToString(), recipeComments.ToString(), recipeImage.ToString());
 								})
 							)
 						.End(() => {

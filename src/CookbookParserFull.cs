@@ -73,12 +73,12 @@ namespace ChefCommPlus.BusinessObjects {
 		}
 		
 		protected override void EndRecipe(Cookbook cookbook, RecipePair recipe, string description, string notes, string quantity, string vessel, string cookTempUnits, string cookTempValue,
-			string irCookTempUnits, string irCookTempValue, string courseType, string dishType, string foodSource, string foodManufacturer, string foodProductcode, string foodStartingState,
+			string irCookTempUnits, string irCookTempValue, string courseType, string dishType, string foodSource, string foodManufacturer, string foodProductcode, string foodWeightOz, string foodStartingState,
 			string foodQuantity, string prep, string process, string comments, string image) {
 			recipe.Header.CourseType = CCDictionary.Instance.LookupCourseType(courseType);
 			recipe.Header.DishType = CCDictionary.Instance.LookupDishType(dishType);
 			CookbookParserUtils.EndRecipe(recipe.Header, recipe.Detail, description, notes, quantity, vessel, cookTempUnits, cookTempValue, irCookTempUnits, irCookTempValue, courseType, dishType, foodSource,
-				foodManufacturer, foodProductcode, foodStartingState, foodQuantity, prep, process, comments, image);
+				foodManufacturer, foodProductcode, foodWeightOz, foodStartingState, foodQuantity, prep, process, comments, image);
 		}
 		
 		protected override void EndCookbook(Cookbook cookbook) {

@@ -60,7 +60,7 @@ namespace ChefCommPlus.BusinessObjects
 		}
 		
 		protected override void EndRecipe(Cookbook cookbook, RecipeHeader recipe, string description, string notes, string quantity, string vessel, string cookTempUnits, string cookTempValue,
-			string irCookTempUnits, string irCookTempValue, string courseType, string dishType, string foodSource, string foodManufacturer, string foodProductcode, string foodStartingState,
+			string irCookTempUnits, string irCookTempValue, string courseType, string dishType, string foodSource, string foodManufacturer, string foodProductcode, string foodWeightOz, string foodStartingState,
 			string foodQuantity, string prep, string process, string comments, string image)
 		{
 			// Course and dish type are set on the header so they are available without loading

@@ -21,7 +21,7 @@ namespace ChefCommPlus.BusinessObjects
 		}
 		
 		public static void EndRecipe(RecipeHeader recipe, RecipeDetail recipeDetail, string description, string notes, string quantity, string vessel, string cookTempUnits, string cookTempValue,
-			string irCookTempUnits, string irCookTempValue, string courseType, string dishType, string foodSource, string foodManufacturer, string foodProductcode, string foodStartingState,
+			string irCookTempUnits, string irCookTempValue, string courseType, string dishType, string foodSource, string foodManufacturer, string foodProductcode, string foodWeightOz, string foodStartingState,
 			string foodQuantity, string prep, string process, string comments, string image) {
 			recipeDetail.CookTemperature = ParseTemperature(cookTempUnits, cookTempValue);
 			// IR temperature is optional. When the element is absent its buffers are empty, and
@@ -34,6 +34,7 @@ namespace ChefCommPlus.BusinessObjects
 			recipeDetail.Source = foodSource;
 			recipeDetail.FoodManufacturer = foodManufacturer;
 			recipeDetail.FoodProductCode = foodProductcode;
+			recipeDetail.Weight = foodWeightOz;
 			recipeDetail.StartingState = foodStartingState;
 			recipeDetail.Quantity = foodQuantity;
 			recipeDetail.RecipePrep = prep;
