@@ -198,8 +198,8 @@ namespace ChefCommPlus.BusinessObjects
         }
 
         /// <summary>
-        /// Only the HHD and HHS families read the per-panel map. Every other model, including the
-        /// touch model, returns just the single template at _activeTemplate.
+        /// The HHD and HHS families and the Tornado Touch read the per-panel map. Every other model
+        /// returns just the single template at _activeTemplate.
         /// </summary>
         public List<OvenPreviewInterface> GetActiveTemplates()
         {
@@ -208,7 +208,8 @@ namespace ChefCommPlus.BusinessObjects
             if (_modelType == OvenModel.ModelType.mtHHD ||
                 _modelType == OvenModel.ModelType.mtHHD_PAN ||
                 _modelType == OvenModel.ModelType.mtHHS ||
-                _modelType == OvenModel.ModelType.mtHHS_PAN)
+                _modelType == OvenModel.ModelType.mtHHS_PAN ||
+                _modelType == OvenModel.ModelType.mtTORNADO_TOUCH)
             {
                 using (IEnumerator<int> enumerator =
                        _activeTemplateList.Keys.GetEnumerator())
