@@ -42,8 +42,8 @@ namespace ChefCommPlus.BusinessObjects
 
 		/// <summary>
 		/// Compares display names row by row, then the number of sub-items. Each sub-item's state
-		/// comes from the shared MenuDifference, so the check runs recursively. A sub-item that is
-		/// not a GroupItem is cast to RecipeItem.
+		/// comes from the shared MenuDifference, so the check runs recursively. An empty slot differs
+		/// only from a filled one; any other sub-item that is not a GroupItem is cast to RecipeItem.
 		/// </summary>
 		private bool CalculateDifferent()
 		{
@@ -57,7 +57,12 @@ namespace ChefCommPlus.BusinessObjects
 			for (int i = 0; i < _first.SubItems.Count; ++i)
 			{
 				Item item1 = _first.SubItems[i];
-				if (item1 is GroupItem)
+				if (item1 == null)
+				{
+					if (_second.SubItems[i] != null)
+						return true;
+				}
+				else if (item1 is GroupItem)
 				{
 					if (_menuDifference.IsGroupDifferent((GroupItem)item1))
 						return true;

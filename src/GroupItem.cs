@@ -478,8 +478,8 @@ namespace ChefCommPlus.BusinessObjects
             }
         }
         /// <summary>
-        /// Subitems are appended in file order into the first free slot. A memento without a recipe
-        /// is a group; one with a recipe is a recipe item.
+        /// Subitems are appended in file order, each at its own position, so a null keeps its empty
+        /// slot. A memento without a recipe is a group; one with a recipe is a recipe item.
         /// </summary>
         protected override void ReadMementoDetail(ItemMemento itemMemento, OvenConfiguration ovenConfiguration)
         {
@@ -491,7 +491,7 @@ namespace ChefCommPlus.BusinessObjects
                 }
                 else if (itemMemento2.Recipe == null)
                 {
-                    GroupItem groupItem = NewGroupItem();
+                    GroupItem groupItem = NewGroupItem(SubItems.Count);
                     groupItem.ReadMemento(itemMemento2, ovenConfiguration);
                     // The icon is assigned after ReadMemento so that its path is resolved against
                     // the menu file and the menu capability can be upgraded.
@@ -505,14 +505,14 @@ namespace ChefCommPlus.BusinessObjects
                     {
                         if (itemMemento2.Name != "                ")
                         {
-                            RecipeItem recipeItem = NewRecipeItem();
+                            RecipeItem recipeItem = NewRecipeItem(SubItems.Count);
                             recipeItem.MenuRecipe = _menu.NewRecipe();
                             recipeItem.ReadMemento(itemMemento2, ovenConfiguration);
                         }
                     }
                     else
                     {
-                        RecipeItem recipeItem = NewRecipeItem();
+                        RecipeItem recipeItem = NewRecipeItem(SubItems.Count);
                         recipeItem.MenuRecipe = _menu.NewRecipe();
                         recipeItem.ReadMemento(itemMemento2, ovenConfiguration);
                     }
@@ -570,19 +570,18 @@ namespace ChefCommPlus.BusinessObjects
         public void NewNullItem()
         {
             _dynSubItems.OnSet();
-            int nextSubItemIndex = GetNextSubItemIndex();
-            ShiftInsert(nextSubItemIndex, null);
+            ShiftInsert(_subItems.Count, null);
             this.SavedObject.SetDirty();
         }
         /// <summary>
-        /// Removing the slot shifts later items down one position. The item must be present,
-        /// because IndexOf returns -1 and RemoveAt(-1) throws.
+        /// Empties the slot, leaving null so later items keep their positions. The item must be
+        /// present, because IndexOf returns -1 and indexing at -1 throws.
         /// </summary>
         public void DeleteSubItem(Item subItem)
         {
             _dynSubItems.OnSet();
             int deleteIndex = IndexOfSubItem(subItem);
-            _subItems.RemoveAt(deleteIndex);
+            _subItems[deleteIndex] = null;
             this.SavedObject.SetDirty();
         }
         /// <summary>

@@ -45,16 +45,13 @@ namespace ChefCommPlus.BusinessObjects
 			groupItem.SetName("GROUP " + newIndex, _menu.OvenConfiguration.OvenRevision.OvenModel);
 			
 			int j = 0;
-			// j advances after each delete. If DeleteSubItem removes the item from SubItems, the
-			// items that shift down are skipped, so only every other item is deleted.
+			// DeleteSubItem leaves each slot empty, so every sub-item is deleted. The group keeps
+			// its slot, so the groups after it stay put.
 			while (j < groupItem.SubItems.Count)
 			{
 				groupItem.DeleteSubItem(groupItem.SubItems[j]);
 				j = j + 1;
 			}
-			// Removes the group, so the groups after it shift down one position. No null slot is
-			// left behind.
-			_groupItems.Remove(groupItem);
 			_savedObject.SetDirty();
 		}
 

@@ -299,9 +299,9 @@ namespace ChefCommPlus.BusinessObjects
                     || (_ovenRevision.RevisionID == "HHS")
                     || (_ovenRevision.RevisionID == "HHS_PAN"))
                 {
-                    // For these revisions a top-level item is a category; blank or "EMPTY" names
-                    // are skipped and create no group.
-                    if(itemMemento.DisplayNames[0] != "" && !itemMemento.DisplayNames[0].Contains("EMPTY"))
+                    // For these revisions a top-level item is a category; unnamed, blank or "EMPTY"
+                    // names are skipped and create no group, as are empty item slots.
+                    if(itemMemento.DisplayNames.Count > 0 && itemMemento.DisplayNames[0] != "" && !itemMemento.DisplayNames[0].Contains("EMPTY"))
                     {
                         bool newCategory = true;
                         int x = 0;
@@ -317,7 +317,7 @@ namespace ChefCommPlus.BusinessObjects
                         }
                         foreach (ItemMemento subMemento in itemMemento.Items)
                         {
-                            if (subMemento.DisplayNames[0] != "")
+                            if (subMemento != null && subMemento.DisplayNames[0] != "")
                             {
                                 // A sub-memento without a recipe describes the group itself, so it
                                 // creates and names the group before reading it.
@@ -871,6 +871,12 @@ namespace ChefCommPlus.BusinessObjects
                 allowedItemsPerLevel[1] = 32;
             }
             int numGroupsAllowed = allowedItemsPerLevel[0];
+            IList<GroupItem> groupItems = GroupRoot.GroupItems;
+            if (groupItems.Count > numGroupsAllowed)
+                throw new GroupItemValidationException(String.Format("The oven only supports {0} groups in a menu.", numGroupsAllowed), groupItems[numGroupsAllowed]);
+            foreach (GroupItem groupItem in groupItems)
+                if (groupItem != null)
+                    ValidateGroupItems(groupItem, 1, allowedItemsPerLevel);
             foreach (MenuRecipe recipe in Recipes)
             {
                 // Stops at the first recipe whose events fail, naming that recipe in the

@@ -148,9 +148,11 @@ namespace ChefCommPlus.BusinessObjects
 			OSCRackOn = recipeMemento.OscRackOn;
 			IRCookTemp = recipeMemento.IRCookTemperatureEntry;
 
-			// Clearing only the main list leaves the primary, secondary and tertiary lists
-			// untouched, while NewRecipeEvent appends each new event to all four lists.
+			// NewRecipeEvent appends each new event to all four lists, so all four are cleared.
 			_recipeEvents.Clear();
+			_recipeEventsPrimary.Clear();
+			_recipeEventsSecondary.Clear();
+			_recipeEventsTerciary.Clear();
 			foreach (EventMemento eventMemento in recipeMemento.Events)
 			{
 				// NewRecipeEvent adds the event to the recipe itself, so the loop builds the list
@@ -242,9 +244,12 @@ namespace ChefCommPlus.BusinessObjects
 				CheckFoodTime = recipeMemento.CheckFoodTime;
 			}
 
-			// Each NewRecipeEvent call adds to all four event lists, so the stage lists built
-			// below also hold the events created here.
+			// Each NewRecipeEvent call adds to all four event lists, so the stage loops below fill
+			// the events created here, at the same position.
 			_recipeEvents.Clear();
+			_recipeEventsPrimary.Clear();
+			_recipeEventsSecondary.Clear();
+			_recipeEventsTerciary.Clear();
 			foreach (EventMemento eventMemento in recipeMemento.Events)
 			{
 				MenuRecipeEvent recipeEvent = NewRecipeEvent();
@@ -294,10 +299,10 @@ namespace ChefCommPlus.BusinessObjects
 						}
 
 
-						_recipeEventsPrimary.Clear();
+						int primaryPosition = 0;
 						foreach (EventMemento eventMemento in recipeMemento.Events)
 						{
-							MenuRecipeEvent recipeEvent = NewRecipeEvent();
+							MenuRecipeEvent recipeEvent = EventAt(_recipeEventsPrimary, primaryPosition++);
 							recipeEvent.PercentTimePrimary = eventMemento.PercentTime;
 							foreach (CookModeMemento cookMode in eventMemento.CookModes)
 							{
@@ -334,10 +339,10 @@ namespace ChefCommPlus.BusinessObjects
 						{
 							PrimaryCookTemp = ovenConfiguration.OvenRevision.NearestCookTemperatureEntry(Temperature.InFahrenheit(recipeMemento.PrimaryCookTemperatureEntry.Fahrenheit));
 						}
-						_recipeEventsPrimary.Clear();
+						int primaryPosition = 0;
 						foreach (EventMemento eventMemento in recipeMemento.EventsPrimary)
 						{
-							MenuRecipeEvent recipeEvent = NewRecipeEvent();
+							MenuRecipeEvent recipeEvent = EventAt(_recipeEventsPrimary, primaryPosition++);
 							recipeEvent.PercentTimePrimary = eventMemento.PercentTimePrimary;
 							foreach (CookModeMemento cookMode in eventMemento.CookModes)
 							{
@@ -370,10 +375,10 @@ namespace ChefCommPlus.BusinessObjects
 					{
 						SecondaryCookTemp = ovenConfiguration.OvenRevision.NearestCookTemperatureEntry(Temperature.InFahrenheit(recipeMemento.SecondaryCookTemperatureEntry.Fahrenheit));
 					}
-					_recipeEventsSecondary.Clear();
+					int secondaryPosition = 0;
 					foreach (EventMemento eventMemento in recipeMemento.EventsSecondary)
 					{
-						MenuRecipeEvent recipeEvent = NewRecipeEvent();
+						MenuRecipeEvent recipeEvent = EventAt(_recipeEventsSecondary, secondaryPosition++);
 						recipeEvent.PercentTimeSecondary = eventMemento.PercentTimeSecondary;
 						foreach (CookModeMemento cookMode in eventMemento.CookModes)
 						{
@@ -400,10 +405,10 @@ namespace ChefCommPlus.BusinessObjects
 					{
 						TerciaryCookTemp = ovenConfiguration.OvenRevision.NearestCookTemperatureEntry(Temperature.InFahrenheit(recipeMemento.TerciaryCookTemperatureEntry.Fahrenheit));
 					}
-					_recipeEventsTerciary.Clear();
+					int terciaryPosition = 0;
 					foreach (EventMemento eventMemento in recipeMemento.EventsTerciary)
 					{
-						MenuRecipeEvent recipeEvent = NewRecipeEvent();
+						MenuRecipeEvent recipeEvent = EventAt(_recipeEventsTerciary, terciaryPosition++);
 						recipeEvent.PercentTimeTerciary = eventMemento.PercentTimeTerciary;
 						foreach (CookModeMemento cookMode in eventMemento.CookModes)
 						{
@@ -889,9 +894,11 @@ namespace ChefCommPlus.BusinessObjects
 				}
 			}
 
-			// Only the main list is cleared, while each new event is also added to the three stage
-			// lists.
+			// Each new event is added to all four lists, so all four are cleared.
 			_recipeEvents.Clear();
+			_recipeEventsPrimary.Clear();
+			_recipeEventsSecondary.Clear();
+			_recipeEventsTerciary.Clear();
 			int eventIndex = ovenConfiguration.OvenRevision.RecipeEvents_EventsPerRecipe;
 			// add set of recipe events
 			for (int i = 0; i < eventIndex; ++i)
@@ -1452,6 +1459,13 @@ namespace ChefCommPlus.BusinessObjects
 			}
 		}
 
+		/// <summary>
+		/// The event already at the given position of a stage list, or a new one past its end.
+		/// </summary>
+		private MenuRecipeEvent EventAt(List<MenuRecipeEvent> stageEvents, int position)
+		{
+			return position < stageEvents.Count ? stageEvents[position] : NewRecipeEvent();
+		}
 		/// <summary>
 		/// One event object is appended to all four lists, so a change through any stage list shows
 		/// in the others.

@@ -16,6 +16,7 @@ namespace ChefCommPlus.BusinessObjects
         /// built but equal modes match only if OvenCookMode overrides Equals and GetHashCode.
         /// </summary>
         private Dictionary<OvenCookMode, MenuRecipeCookMode> _recipeCookModes = new Dictionary<OvenCookMode, MenuRecipeCookMode>();
+        private Independent _dynRecipeCookModes = new Independent();
         //percent time
         private Independent _dynPercentTime = new Independent();
         private int _percentTime = 0;
@@ -164,6 +165,7 @@ namespace ChefCommPlus.BusinessObjects
         {
             get
             {
+                _dynRecipeCookModes.OnGet();
                 return _recipeCookModes.Values;
             }
         }
@@ -174,8 +176,10 @@ namespace ChefCommPlus.BusinessObjects
         public MenuRecipeCookMode GetRecipeCookMode(OvenCookMode ovenCookMode)
         {
             MenuRecipeCookMode result;
+            _dynRecipeCookModes.OnGet();
             if (!_recipeCookModes.TryGetValue(ovenCookMode, out result))
             {
+                _dynRecipeCookModes.OnSet();
                 result = new MenuRecipeCookMode(ovenCookMode, _savedObject);
                 _recipeCookModes.Add(ovenCookMode, result);
             }
@@ -213,6 +217,7 @@ namespace ChefCommPlus.BusinessObjects
         private int InternalGetPercentPower(OvenCookMode ovenCookMode)
         {
             MenuRecipeCookMode result = null;
+            _dynRecipeCookModes.OnGet();
             if (_recipeCookModes.TryGetValue(ovenCookMode, out result))
                 return result.PercentPower;
             else
@@ -225,6 +230,7 @@ namespace ChefCommPlus.BusinessObjects
         private string InternalGetRangeValue(OvenCookMode ovenCookMode)
         {
             MenuRecipeCookMode result = null;
+            _dynRecipeCookModes.OnGet();
             if (_recipeCookModes.TryGetValue(ovenCookMode, out result))
                 return result.RangeValue;
             else

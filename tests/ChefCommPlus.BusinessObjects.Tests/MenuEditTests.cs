@@ -43,14 +43,16 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			Assert.Equal(2, menu.Recipes.Count);
 
 			a.DeleteSubItem(first);
-			Assert.Equal(new[] { "-", "-", "FOUR" }, Names(a.SubItems));
+			Assert.Equal(new[] { "-", "-", "-", "FOUR" }, Names(a.SubItems));
 			a.DeleteSubItemAndShift(null);
-			Assert.Equal(new[] { "-", "FOUR" }, Names(a.SubItems));
+			Assert.Equal(new[] { "-", "-", "FOUR" }, Names(a.SubItems));
 
 			menu.DeleteSubItemAndShift(menu.GroupRoot.GroupItems[1]);
 			Assert.Equal(new[] { "A", "C" }, Names(menu.GroupRoot.GroupItems));
+			a.Clear(menu, 1, 1);
 			menu.DeleteSubItem(a);
-			Assert.Equal(new[] { "C" }, Names(menu.GroupRoot.GroupItems));
+			Assert.Equal(new[] { "GROUP 1", "C" }, Names(menu.GroupRoot.GroupItems));
+			Assert.Equal(Enumerable.Repeat("-", 8), Names(a.SubItems));
 		}
 
 		[Fact]
@@ -117,6 +119,13 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			Assert.Equal("Error in recipe RECIPE 1: Oven Cook Mode AIR does not meet the min/max/increment 0/100/10 values defined for the oven.", error.Message);
 			recipe.RecipeEvents[1].GetRecipeCookMode(air).PercentPower = 50;
 			menu.ValidateMenu();
+			group.NewRecipeItem(8);
+			Assert.Equal("The oven only supports 8 items in a group.", Assert.Throws<GroupItemValidationException>(() => menu.ValidateMenu()).Message);
+			group.DeleteSubItemAndShift(null);
+			GroupItem ninth = menu.NewGroupItem(8);
+			GroupItemValidationException tooMany = Assert.Throws<GroupItemValidationException>(() => menu.ValidateMenu());
+			Assert.Same(ninth, tooMany.GroupItem);
+			Assert.Equal("The oven only supports 8 groups in a menu.", tooMany.Message);
 
 			Menu ngc = NewMenu("GMUSA");
 			MenuRecipe noIR = ngc.NewRecipe();
@@ -148,6 +157,7 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			GroupItem group = menu.NewGroupItem();
 			group.Clear(menu, 1, 1);
 			group.SetName("EGGS", menu.OvenRevision.OvenModel);
+			group.DeleteSubItem(group.SubItems[2]);
 			MenuRecipe omelette = ((RecipeItem)group.SubItems[1]).MenuRecipe;
 			group.SubItems[1].SetName("OMELETTE", menu.OvenRevision.OvenModel);
 			omelette.CookTime = TimeSpan.FromSeconds(45);
@@ -176,6 +186,22 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			Assert.Equal(new[] { 100, 0 }, read.RecipeEvents.Select(e => e.PercentTime));
 			Assert.Equal("Stir", read.RecipeEvents[0].Instruction);
 			Assert.True(read.IsEqual(omelette, menu.OvenRevision.OvenModel));
+
+			Menu hhd = NewMenu("HHD");
+			GroupItem category = hhd.NewGroupItem(1);
+			category.Clear(hhd, 2, 1);
+			category.DeleteSubItem(category.SubItems[1]);
+			MenuMemento hhdMemento = new MenuMemento();
+			hhd.WriteMemento(hhdMemento);
+			Menu hhdCopy = new Menu();
+			hhdCopy.ReadMemento(hhdMemento);
+			GroupItem readCategory = hhdCopy.GroupRoot.GroupItems.Single();
+			Assert.Equal(category.SubItems.Count - 1, readCategory.SubItems.Count);
+			MenuRecipe hhdRecipe = ((RecipeItem)readCategory.SubItems[0]).MenuRecipe;
+			int events = ((RecipeItem)category.SubItems[0]).MenuRecipe.RecipeEvents.Count;
+			Assert.Equal(new[] { events, events, events, events }, new[] { hhdRecipe.RecipeEvents.Count, hhdRecipe.RecipeEventsPrimary.Count, hhdRecipe.RecipeEventsSecondary.Count, hhdRecipe.RecipeEventsTerciary.Count });
+			hhdRecipe.SetDefaults(hhd.OvenConfiguration, 1);
+			Assert.Equal(hhdRecipe.RecipeEvents.Count, hhdRecipe.RecipeEventsTerciary.Count);
 		}
 
 		[Fact]
@@ -187,6 +213,7 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			{
 				menu.NewGroupItem(1).Clear(menu, 1, 1);
 				menu.NewGroupItem(2).Clear(menu, 2, 1);
+				menu.GroupRoot.GroupItems[2].DeleteSubItem(menu.GroupRoot.GroupItems[2].SubItems[5]);
 			}
 			using (MenuDifference difference = new MenuDifference(first, second))
 			{
@@ -204,6 +231,14 @@ namespace ChefCommPlus.BusinessObjects.Tests
 				recipe.MenuRecipe.CookTime = TimeSpan.FromSeconds(20);
 				Assert.False(difference.IsRecipeDifferent(recipe));
 				Assert.False(difference.IsGroupDifferent(group));
+
+				OvenCookMode wave = first.OvenRevision.OvenModel.LookupOvenCookMode("WAVE");
+				recipe.MenuRecipe.RecipeEvents[2].GetRecipeCookMode(wave).PercentPower = 20;
+				Assert.True(difference.IsRecipeDifferent(recipe));
+				((RecipeItem)second.GroupRoot.GroupItems[2].SubItems[3]).MenuRecipe.RecipeEvents[2].GetRecipeCookMode(wave).PercentPower = 20;
+				Assert.False(difference.IsGroupDifferent(group));
+				group.NewRecipeItem(5);
+				Assert.True(difference.IsGroupDifferent(group));
 
 				group.SetName("RENAMED", first.OvenRevision.OvenModel);
 				Assert.True(difference.IsGroupDifferent(group));
