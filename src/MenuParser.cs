@@ -436,8 +436,7 @@ namespace ChefCommPlus.BusinessObjects
         Stack<List<string>> _displayNameStack = new Stack<List<string>>();
 
         /// <summary>
-        /// The recipe cache is not cleared between Parse calls, so the same instance keeps recipes
-        /// from earlier documents, keyed by id.
+        /// The recipes of the document being parsed, keyed by id; cleared at the end of each Parse.
         /// </summary>
         IDictionary<string, RecipeType> _recipesById = new Dictionary<string, RecipeType>();
 
@@ -472,7 +471,8 @@ namespace ChefCommPlus.BusinessObjects
             finally
             {
                 // The stacks are cleared even when parsing fails, so a half-finished element does
-                // not leak into the next parse. The result and the recipe cache are kept.
+                // not leak into the next parse, and so is the recipe cache. The result is kept.
+                _recipesById.Clear();
                 _menuStack.Clear();
                 _groupItemStack.Clear();
                 _recipeStack.Clear();

@@ -94,7 +94,7 @@ namespace ChefCommPlus.BusinessObjects
 
             if (menu.OvenConfiguration.OvenRevision.TemperatureOffset_Range.Count
                 < temperatureOffset || temperatureOffset < 1)
-                throw new Exception("The IR idle temperature index is out of range");
+                throw new Exception("The temperature offset index is out of range");
             TemperatureTableEntry newTempMenuOffset = TemperatureTableEntry.findEntry(temperatureOffset, menu.OvenConfiguration.OvenRevision.TemperatureOffset_Range);
             menu.NewTempOffset(newTempMenuOffset);
         }

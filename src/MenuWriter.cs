@@ -56,9 +56,9 @@ namespace ChefCommPlus.BusinessObjects
 
                 if (OvenRevision.RevisionType.rtEncore == revType || OvenRevision.RevisionType.rtBullet == revType || OvenRevision.RevisionType.rtBullet200F == revType)
                 {
-                    // Unlike the cook temperatures, every offset is written from index 0, but only
-                    // when there are at least two; a single offset is not written at all.
-                    if (menu.TemperatureOffsets.Count > 1)
+                    // Unlike the cook temperatures, every offset is written from index 0, whenever
+                    // there is at least one.
+                    if (menu.TemperatureOffsets.Count > 0)
                     {
                         writer.WriteWhitespace("\n  ");
                         writer.WriteStartElement("temperatureOffsets");
@@ -150,6 +150,10 @@ namespace ChefCommPlus.BusinessObjects
             writer.WriteStartElement("item");
             writer.WriteAttributeString("name", groupItem.Name);
             writer.WriteAttributeString("index", index.ToString());
+            if (!string.IsNullOrEmpty(groupItem.IconFile))
+            {
+                writer.WriteAttributeString("iconFile", groupItem.IconFile);
+            }
             WriteDisplayName(writer, groupItem.DisplayName);
 
             bool childrenStarted = false;

@@ -39,6 +39,13 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			Assert.Equal("Turn over", club.RecipeEvents[1].Instruction);
 			Assert.Equal("Screen", ((RecipeItem)menu.GroupRoot.GroupItems[3].SubItems[1]).MenuRecipe.Vessel);
 			Assert.Equal(3, menu.Recipes.Count);
+
+			MenuReader reader = new MenuReader();
+			Menu first = reader.Parse(new MemoryStream(Encoding.UTF8.GetBytes(File.ReadAllText(Sample))));
+			Menu second = reader.Parse(new MemoryStream(Encoding.UTF8.GetBytes(File.ReadAllText(Sample))));
+			Assert.Empty(first.Recipes.Intersect(second.Recipes));
+			Assert.Equal(Describe(menu), Describe(first));
+			Assert.Equal(Describe(menu), Describe(second));
 		}
 
 		[Fact]
@@ -49,6 +56,8 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			Assert.Equal("The cook temperature index is out of range", cook.Message);
 			Exception ir = Assert.Throws<Exception>(() => Read(sample.Replace("<IRCookTemperatureIndex>5<", "<IRCookTemperatureIndex>0<")));
 			Assert.Equal("The IR cook temperature index is out of range", ir.Message);
+			Exception offset = Assert.Throws<Exception>(() => Read(sample.Replace("<IRSettings", "<temperatureOffsets><temperatureOffsetIndex>1</temperatureOffsetIndex></temperatureOffsets><IRSettings")));
+			Assert.Equal("The temperature offset index is out of range", offset.Message);
 		}
 
 		/// <summary>
@@ -94,7 +103,7 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			for (int g = 0; g < menu.GroupRoot.GroupItems.Count; g++)
 			{
 				GroupItem group = menu.GroupRoot.GroupItems[g];
-				text.AppendFormat("group {0} {1}\n", g, group == null ? "-" : string.Join("|", group.DisplayName));
+				text.AppendFormat("group {0} {1} {2}\n", g, group == null ? "-" : string.Join("|", group.DisplayName), group?.IconFile);
 				for (int r = 0; group != null && r < group.SubItems.Count; r++)
 				{
 					MenuRecipe recipe = (group.SubItems[r] as RecipeItem)?.MenuRecipe;
@@ -121,7 +130,7 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			Dictionary<string, Action<Menu, MenuRecipe>> branches = new Dictionary<string, Action<Menu, MenuRecipe>>
 			{
 				["C3-64"] = (menu, recipe) => { },
-				["GMUSA"] = (menu, recipe) => { menu.IRIdleTemp = menu.OvenRevision.IdleIRTemp_IdleIRRange[1]; recipe.IRCookTemp = menu.OvenRevision.IdleIRTemp_IdleIRRange[4]; },
+				["GMUSA"] = (menu, recipe) => { menu.GroupRoot.GroupItems[1].IconFile = "starters.png"; menu.IRIdleTemp = menu.OvenRevision.IdleIRTemp_IdleIRRange[1]; recipe.IRCookTemp = menu.OvenRevision.IdleIRTemp_IdleIRRange[4]; },
 				["G5"] = (menu, recipe) => { recipe.EnhancedCookTime = true; recipe.FanTimeR = TimeSpan.FromMinutes(5); },
 				["HHD_PAN"] = (menu, recipe) => recipe.CheckFoodTime = TimeSpan.FromSeconds(90),
 				["BULLET"] = (menu, recipe) =>
@@ -133,6 +142,11 @@ namespace ChefCommPlus.BusinessObjects.Tests
 						menu.Stone = true;
 					}
 					recipe.RecipeEvents[1].GetRecipeCookMode(menu.OvenRevision.OvenModel.LookupOvenCookMode("WAVE")).RangeValue = "High";
+				},
+				["ENCORE"] = (menu, recipe) =>
+				{
+					if (menu.TemperatureOffsets.Count == 0)
+						menu.NewTempOffset(menu.OvenRevision.TemperatureOffset_Range[2]);
 				},
 				["I3"] = (menu, recipe) =>
 				{
