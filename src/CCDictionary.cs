@@ -93,16 +93,18 @@ namespace ChefCommPlus.BusinessObjects
 		}
 
 		/// <summary>
-		/// Flattens the course-type tree, yielding whatever each top-level type's AllCourseTypes
-		/// yields.
+		/// Flattens the course-type tree depth-first, each top-level type before its descendants.
 		/// </summary>
 		public IEnumerable<CourseType> AllCourseTypes
 		{
 			get
 			{
 				foreach (CourseType ct in _courseTypes)
-				foreach (CourseType mct in ct.AllCourseTypes)
-					yield return mct;
+				{
+					yield return ct;
+					foreach (CourseType mct in ct.AllCourseTypes)
+						yield return mct;
+				}
 			}
 		}
 

@@ -37,9 +37,7 @@ namespace ChefCommPlus.BusinessObjects {
 		}
 		
 		protected override Cookbook BeginCookbook(string version, string releaseDate) {
-			// The release date attribute is not parsed here. The cookbook is stamped with the
-			// current time instead.
-			return new Cookbook(_cookbookProvider, version, DateTime.Now);
+			return new Cookbook(_cookbookProvider, version, DateTime.ParseExact(releaseDate, "yyyy-MM-dd", null));
 		}
 		
 		protected override bool FilterRecipe(Cookbook cookbook, string ovenModel, string name, string cookTime) {

@@ -56,12 +56,14 @@ namespace ChefCommPlus.BusinessObjects
 		}
 		
 		public void LoadDetails(RecipeHeader recipeHeader, RecipeDetail recipeDetail) {
+			// Reading details is no change: Dirty is kept as it was before the load.
+			bool dirty = Cookbook.Dirty;
 			using (Stream stream = FileUtil.OpenDataFileStream(_fileName)) {
-				// Uses the cached _cookbook, which is null if the Cookbook property has not been
-				// read yet. Each call reopens and rescans the whole file to find one recipe.
+				// Each call reopens and rescans the whole file to find one recipe.
 				CookbookParserDetails cookbookParserDetails = new CookbookParserDetails(_cookbook, recipeHeader, recipeDetail);
 				cookbookParserDetails.Parse(stream);
 			}
+			_cookbook.Dirty = dirty;
 		}
 	}
 }

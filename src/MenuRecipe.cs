@@ -433,12 +433,16 @@ namespace ChefCommPlus.BusinessObjects
 		public void WriteMemento(RecipeMemento recipeMemento, OvenConfiguration ovenConfiguration)
 		{
 			recipeMemento.OvenConfigurationID = ovenConfiguration.OvenConfigurationID;
+			recipeMemento.Name = DisplayNameUtil.ToString(DisplayName);
 			recipeMemento.RecipeProcess = Notes;
 			recipeMemento.VesselID = Vessel;
 			recipeMemento.CookTime = (int)CookTime.TotalSeconds;
 			recipeMemento.OscRackOn = OSCRackOn;
 			recipeMemento.IRCookTemperatureEntry = IRCookTemp;
 			recipeMemento.CookTemperatureEntry = CookTemp;
+			// A cookbook reads the temperatures, not the entries.
+			recipeMemento.IRCookTemperature = IRCookTemp == null ? null : Temperature.InFahrenheit(IRCookTemp.Fahrenheit);
+			recipeMemento.CookTemperature = CookTemp == null ? null : Temperature.InFahrenheit(CookTemp.Fahrenheit);
 			recipeMemento.OffsetTemperatureEntry = TempOffset;
 			recipeMemento.FilePathMemento = FilePath;
 			recipeMemento.IconImage = Icon;

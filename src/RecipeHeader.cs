@@ -291,6 +291,7 @@ namespace ChefCommPlus.BusinessObjects
 			}
 
 			_detail.Picture = CookbookParserUtils.LoadBase64Image(recipeMemento.Picture);
+			_detail.Base64Image = recipeMemento.Picture;
 
 			foreach (EventMemento eventMemento in recipeMemento.Events)
 			{
@@ -302,7 +303,7 @@ namespace ChefCommPlus.BusinessObjects
 
 		/// <summary>
 		/// Builds a recipe from a menu item. The dish type is always "None Specified", and
-		/// keywords, the picture, and OscRackOn are not read from the item.
+		/// keywords and the picture are not read from the item.
 		/// </summary>
 		public void ReadItemMemento(ItemMemento itemMemento, OvenConfiguration ovenConfiguration, string courseType)
 		{
@@ -315,6 +316,7 @@ namespace ChefCommPlus.BusinessObjects
 			_detail = new RecipeDetail(_savedObject);
 
 			_detail.Description = itemMemento.Recipe.Description;
+			_detail.OscRackOn = itemMemento.Recipe.OscRackOn;
 			_detail.OscRackSelectionOn = itemMemento.Recipe.OscRackSelectionOn;
 			_detail.Source = itemMemento.Recipe.Source;
 			_detail.CookTime = TimeSpan.FromSeconds(itemMemento.Recipe.CookTime);

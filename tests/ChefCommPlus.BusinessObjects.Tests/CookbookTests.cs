@@ -46,7 +46,7 @@ namespace ChefCommPlus.BusinessObjects.Tests
 
 		private static string Describe(Cookbook cookbook)
 		{
-			StringBuilder text = new StringBuilder(cookbook.Version + " " + string.Join(",", cookbook.Keywords.Select(k => k.Text)) + "\n");
+			StringBuilder text = new StringBuilder(cookbook.Version + " " + cookbook.ReleaseDate.ToString("yyyy-MM-dd") + " " + string.Join(",", cookbook.Keywords.Select(k => k.Text)) + "\n");
 			foreach (RecipeHeader header in cookbook.Recipes)
 			{
 				RecipeDetail detail = header.Detail;
@@ -74,6 +74,7 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			Assert.Equal("SAND", pizza.DishType.ID);
 
 			RecipeDetail detail = pizza.Detail;
+			Assert.False(cookbook.Dirty);
 			Assert.Equal(TimeSpan.FromSeconds(90), detail.CookTime);
 			Assert.Equal(392, detail.CookTemperature.DegreesFahrenheit);
 			Assert.Equal("Thin crust", detail.Description);
@@ -123,6 +124,9 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			OvenConfiguration configuration = Configuration("GMUSA");
 			RecipeMemento toMenu = new RecipeMemento();
 			pizza.WriteMemento(toMenu, configuration);
+			RecipeHeader copy = cookbook.NewRecipe();
+			copy.ReadMemento(toMenu, pizza.OvenModel);
+			Assert.Equal(_image, copy.Detail.Base64Image);
 			Menu menu = new Menu();
 			menu.OvenConfiguration = configuration;
 			MenuRecipe menuRecipe = menu.NewRecipe();
@@ -134,10 +138,15 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			Assert.Equal(new[] { "AIR 80" }, menuRecipe.RecipeEvents[1].CookModes.Select(m => m.OvenCookMode.ID + " " + m.PercentPower));
 
 			menuRecipe.Notes = "Cut in eight";
+			menuRecipe.OSCRackOn = true;
+			menuRecipe.CookTemp = configuration.OvenRevision.OvenSet_TemperatureRange[2];
 			RecipeMemento toCookbook = new RecipeMemento();
 			menuRecipe.WriteMemento(toCookbook, configuration);
 			RecipeHeader back = cookbook.NewRecipe();
 			back.ReadMemento(toCookbook, configuration.OvenRevision.OvenModel);
+			Assert.Equal("Hot Pizza", back.Name);
+			Assert.Equal(menuRecipe.CookTemp.Fahrenheit, back.Detail.CookTemperature.DegreesFahrenheit);
+			Assert.Equal(menuRecipe.IRCookTemp.Fahrenheit, back.Detail.IRCookTemperature.DegreesFahrenheit);
 			Assert.Equal(TimeSpan.FromSeconds(90), back.Detail.CookTime);
 			Assert.Equal("Cut in eight", back.Detail.RecipeProcess);
 			Assert.Equal(new[] { 60, 40 }, back.Detail.RecipeEvents.Select(e => e.PercentTime));
@@ -147,6 +156,8 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			menuRecipe.WriteMemento(item.Recipe, configuration);
 			RecipeHeader fromItem = cookbook.NewRecipe();
 			fromItem.ReadItemMemento(item, configuration, "PIZZA");
+			Assert.Equal("Hot Pizza", fromItem.Name);
+			Assert.True(fromItem.Detail.OscRackOn);
 			Assert.Equal("PIZZA", fromItem.CourseType.ID);
 			Assert.Equal("NONE", fromItem.DishType.ID);
 			Assert.Equal(new[] { "AIR 100", "WAVE 40" }, fromItem.Detail.RecipeEvents[0].CookModes.Select(m => m.OvenCookMode.ID + " " + m.PercentPower));

@@ -32,7 +32,7 @@ namespace ChefCommPlus.BusinessObjects.Tests
 				"</dictionary>"));
 
 			Assert.Equal(new[] { "MAIN", "DESSERT" }, dictionary.CourseTypes.Select(c => c.ID));
-			Assert.Equal(new[] { "PIZZA", "CALZONE", "PASTA" }, dictionary.AllCourseTypes.Select(c => c.ID));
+			Assert.Equal(new[] { "MAIN", "PIZZA", "CALZONE", "PASTA", "DESSERT" }, dictionary.AllCourseTypes.Select(c => c.ID));
 			CourseType calzone = dictionary.LookupCourseType("CALZONE");
 			Assert.Equal("Calzone", calzone.Name);
 			Assert.Equal("PIZZA", calzone.Parent.ID);
