@@ -156,12 +156,13 @@ namespace ChefCommPlus.BusinessObjects
             return null;
         }
 
-        /// <summary>
-        /// Searches only the full list, unlike the other lookups, which check the active list
-        /// first.
-        /// </summary>
         public OvenConfiguration GetOvenConfigurationByOvenRevisionID(string revisionID)
         {
+            foreach (OvenConfiguration ovenConfig in _activeOvenConfigurations)
+            {
+                if (ovenConfig.OvenRevision.RevisionID == revisionID)
+                    return ovenConfig;
+            }
             foreach (OvenConfiguration ovenConfig in _ovenConfigurations)
             {
                 if (ovenConfig.OvenRevision.RevisionID == revisionID)

@@ -328,7 +328,7 @@ namespace ChefCommPlus.BusinessObjects
                                     .RequiredAttribute( "id", configurationItemID )
                                     .RequiredAttribute( "name", configurationItemName )
                                     .RequiredAttribute( "type", configurationItemType )
-                                    .Begin( delegate { _configurationItemStack.Push( GetConfigurationItem( configurationItemID.ToString() ).SetDefined() ); } )
+                                    .Begin( delegate { configurationItemImage.Length = 0; _configurationItemStack.Push( GetConfigurationItem( configurationItemID.ToString() ).SetDefined() ); } )
                                     .ZeroOrOne( "image", new Element().Content( configurationItemImage ) )
                                     .One( "desc", new Element().Content( configurationItemDescription ) ) 
                                 .End( delegate { SetConfigurationItemData( _ovenDatabaseStack.Peek(), _configurationItemStack.Pop(), configurationItemName.ToString(), configurationItemType.ToString(), Convert.FromBase64String(configurationItemImage.ToString()), configurationItemDescription.ToString() );}) ) )

@@ -47,9 +47,7 @@ namespace ChefCommPlus.BusinessObjects
             }
             else if(_modelType == OvenModel.ModelType.mtG5)
             {
-                // This returns before adding any template, so _templates stays empty. Every
-                // override and GetActiveTemplate then index an empty list and throw.
-                return;
+                _templates.Add(new OvenTemplate(ovenModelID));
             }
             else if (_modelType == OvenModel.ModelType.mtNGC ||
                      _modelType == OvenModel.ModelType.mtC3 ||
@@ -162,8 +160,7 @@ namespace ChefCommPlus.BusinessObjects
         }
 
         /// <summary>
-        /// The entry under oldId is replaced by one keyed newId, so newId is used both as a panel
-        /// key and as a template index. If newId is already a key, Add throws.
+        /// The panel oldId (0 top, 1 bottom) gets the template at index newId.
         /// </summary>
         public bool SwapActiveTemplate(int oldId, int newId)
         {
@@ -171,7 +168,7 @@ namespace ChefCommPlus.BusinessObjects
             if (keys.Contains(oldId))
             {
                 _activeTemplateList.Remove(oldId);
-                _activeTemplateList.Add(newId, _templates[newId]);
+                _activeTemplateList.Add(oldId, _templates[newId]);
                 return true;
             }
             return false;
@@ -249,18 +246,17 @@ namespace ChefCommPlus.BusinessObjects
             {
                 throw new Exception("Invalid panel index");
             }
-            // The ">= -1" check still lets -1 through, and _templates[-1] throws
-            // ArgumentOutOfRangeException.
             if ((_modelType == OvenModel.ModelType.mtHHD ||
                  _modelType == OvenModel.ModelType.mtHHD_PAN ||
                  _modelType == OvenModel.ModelType.mtHHS ||
                  _modelType == OvenModel.ModelType.mtHHS_PAN ||
                  _modelType == OvenModel.ModelType.mtTORNADO_TOUCH) &&
-                id >= -1)
+                id > -1)
             {
                 // Assigning through the indexer adds the key if it is missing, so this also fills
                 // a panel that was cleared.
                 _activeTemplateList[key] = _templates[id];
+                _activeTemplate = id;
             }
             else
             {
@@ -276,9 +272,8 @@ namespace ChefCommPlus.BusinessObjects
         #region OvenPreviewInterface Overrides
 
         /// <summary>
-        /// Every override below forwards to _templates[_activeTemplate], which is always index 0
-        /// because nothing here changes _activeTemplate. For multi-screen models that is the first
-        /// screen, not the per-panel choice.
+        /// Every override below forwards to _templates[_activeTemplate], the template last made
+        /// active by SetActiveTemplate (index 0 until then).
         /// </summary>
         public override Image Faceplate
         {

@@ -63,12 +63,20 @@ namespace ChefCommPlus.BusinessObjects.Tests
 		public void UserCopyOfTheCatalogueWinsOverTheEmbeddedOne()
 		{
 			string userFile = FileUtil.DataFilePath("ovens_consolidated.xml");
-			File.WriteAllText(userFile, OvenData.OneRevision("User NGC", "USERREV"));
+			string image;
+			using (System.Drawing.Bitmap picture = new System.Drawing.Bitmap(2, 2))
+				image = CookbookParserUtils.SaveBase64Image(picture);
+			File.WriteAllText(userFile, OvenData.OneRevision("User NGC", "USERREV")
+				.Replace("<dataTransferModes/>", "<dataTransferModes/><applicableConfigurationItems><configurationItem configItemId='A'/><configurationItem configItemId='B'/></applicableConfigurationItems>")
+				.Replace("<configurationItems/>", "<configurationItems><configurationItem id='A' name='A' type='option'><image>" + image + "</image><desc>a</desc></configurationItem>" +
+					"<configurationItem id='B' name='B' type='option'><desc>b</desc></configurationItem></configurationItems>"));
 			try
 			{
 				OvenModelProvider.Instance.LoadModels();
 				Assert.Equal("2", OvenModelProvider.Instance.Version);
 				Assert.Equal("User NGC", OvenModelProvider.Instance.GetOvenModel("NGC").Label);
+				Assert.NotNull(OvenModelProvider.Instance.GetOvenModel("NGC").GetConfigurationItem("A").Image);
+				Assert.Null(OvenModelProvider.Instance.GetOvenModel("NGC").GetConfigurationItem("B").Image);
 				Assert.Throws<Exception>(() => OvenModelProvider.Instance.GetOvenModel("G5"));
 			}
 			finally
@@ -125,6 +133,7 @@ namespace ChefCommPlus.BusinessObjects.Tests
 				provider.ActiveOvenConfigurations.Select(c => c.OvenConfigurationID));
 			OvenConfiguration reloaded = provider.GetOvenConfiguration("Store HHB");
 			Assert.Same(hhb, reloaded.OvenRevision);
+			Assert.Same(provider.GetOvenConfiguration("Encore"), provider.GetOvenConfigurationByOvenRevisionID("ENCORE"));
 			Assert.True(reloaded.GetConfigurationItemIncluded(rack));
 			reloaded.SetConfigurationItemIncluded(rack, false);
 			Assert.Empty(reloaded.ConfigurationItems);

@@ -34,7 +34,7 @@ namespace ChefCommPlus.BusinessObjects.Tests
 				Assert.Same(manager.GetActiveTemplate(), manager.GetActiveTemplates().Single());
 				Assert.Equal(0, manager.UpButtonId());
 			}
-			OvenTemplate g5 = new OvenTemplate("G5");
+			OvenTemplateManager g5 = new OvenTemplateManager("G5", new Menu());
 			AssertFits(g5, g5.UpButton, g5.BackButton);
 			Assert.True(g5.BackButtonClicked(Centre(g5.BackButton)));
 		}
@@ -68,6 +68,8 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			Assert.False(five.BackButtonClicked(Point.Empty));
 			hhd.SetActiveTemplate(five.DownButtonId());
 			Assert.Equal(new[] { 7, 6 }, hhd.GetActiveTemplates().Select(t => t.TemplateId));
+			Assert.True(hhd.SwapActiveTemplate(0, 1));
+			Assert.Equal(new[] { 1, 6 }, hhd.GetActiveTemplates().Select(t => t.TemplateId));
 			OvenPreviewInterface four = hhd.GetActiveTemplate(1);
 			Assert.True(four.UpButtonClicked(Centre(four.UpButton)));
 			Assert.Equal((int)OvenTemplate_HHD.TemplateID.HHD_2Bottom, four.UpButtonId());
@@ -77,6 +79,8 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			Assert.True(third.BackButtonClicked(Centre(third.BackButton)));
 			hhs.SetActiveTemplate(third.BackButtonId());
 			Assert.Equal(new[] { 1 }, hhs.GetActiveTemplates().Select(t => t.TemplateId));
+			Assert.Same(hhs.GetTemplate(1), hhs.GetActiveTemplate());
+			Assert.Equal("Invalid template index", Assert.Throws<System.Exception>(() => hhs.SetActiveTemplate(-1)).Message);
 
 			OvenTemplateManager tornado = new OvenTemplateManager("TORNADO_TOUCH", new Menu());
 			OvenPreviewInterface items = tornado.GetTemplate(1);
