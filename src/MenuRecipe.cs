@@ -148,11 +148,7 @@ namespace ChefCommPlus.BusinessObjects
 			OSCRackOn = recipeMemento.OscRackOn;
 			IRCookTemp = recipeMemento.IRCookTemperatureEntry;
 
-			// NewRecipeEvent appends each new event to all four lists, so all four are cleared.
-			_recipeEvents.Clear();
-			_recipeEventsPrimary.Clear();
-			_recipeEventsSecondary.Clear();
-			_recipeEventsTerciary.Clear();
+			ClearRecipeEvents();
 			foreach (EventMemento eventMemento in recipeMemento.Events)
 			{
 				// NewRecipeEvent adds the event to the recipe itself, so the loop builds the list
@@ -246,10 +242,7 @@ namespace ChefCommPlus.BusinessObjects
 
 			// Each NewRecipeEvent call adds to all four event lists, so the stage loops below fill
 			// the events created here, at the same position.
-			_recipeEvents.Clear();
-			_recipeEventsPrimary.Clear();
-			_recipeEventsSecondary.Clear();
-			_recipeEventsTerciary.Clear();
+			ClearRecipeEvents();
 			foreach (EventMemento eventMemento in recipeMemento.Events)
 			{
 				MenuRecipeEvent recipeEvent = NewRecipeEvent();
@@ -898,11 +891,7 @@ namespace ChefCommPlus.BusinessObjects
 				}
 			}
 
-			// Each new event is added to all four lists, so all four are cleared.
-			_recipeEvents.Clear();
-			_recipeEventsPrimary.Clear();
-			_recipeEventsSecondary.Clear();
-			_recipeEventsTerciary.Clear();
+			ClearRecipeEvents();
 			int eventIndex = ovenConfiguration.OvenRevision.RecipeEvents_EventsPerRecipe;
 			// add set of recipe events
 			for (int i = 0; i < eventIndex; ++i)
@@ -1463,6 +1452,16 @@ namespace ChefCommPlus.BusinessObjects
 			}
 		}
 
+		/// <summary>
+		/// NewRecipeEvent appends each event to all four lists, so all four are emptied together.
+		/// </summary>
+		private void ClearRecipeEvents()
+		{
+			_recipeEvents.Clear();
+			_recipeEventsPrimary.Clear();
+			_recipeEventsSecondary.Clear();
+			_recipeEventsTerciary.Clear();
+		}
 		/// <summary>
 		/// The event already at the given position of a stage list, or a new one past its end.
 		/// </summary>
