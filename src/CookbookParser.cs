@@ -205,9 +205,14 @@ namespace ChefCommPlus.BusinessObjects {
 				// All three schemas are added, likely because the cookbook schema refers to types
 				// in the others. Resources are resolved relative to this type's namespace under
 				// the Schema folder.
-				settings.Schemas.Add(null, new System.Xml.XmlTextReader (Assembly.GetAssembly(GetType()).GetManifestResourceStream(GetType(),"Schema.cookbook.xsd")));
-				settings.Schemas.Add(null, new System.Xml.XmlTextReader (Assembly.GetExecutingAssembly().GetManifestResourceStream(GetType(),"Schema.menu.xsd")));
-				settings.Schemas.Add(null, new System.Xml.XmlTextReader (Assembly.GetExecutingAssembly().GetManifestResourceStream(GetType(),"Schema.oven.xsd")));
+				// Each schema is read in full by Add, so its reader and resource stream are closed
+				// right after.
+				using (System.Xml.XmlReader schema = new System.Xml.XmlTextReader (Assembly.GetAssembly(GetType()).GetManifestResourceStream(GetType(),"Schema.cookbook.xsd")))
+					settings.Schemas.Add(null, schema);
+				using (System.Xml.XmlReader schema = new System.Xml.XmlTextReader (Assembly.GetExecutingAssembly().GetManifestResourceStream(GetType(),"Schema.menu.xsd")))
+					settings.Schemas.Add(null, schema);
+				using (System.Xml.XmlReader schema = new System.Xml.XmlTextReader (Assembly.GetExecutingAssembly().GetManifestResourceStream(GetType(),"Schema.oven.xsd")))
+					settings.Schemas.Add(null, schema);
 
 				using(System.Xml.XmlReader reader = System.Xml.XmlReader.Create(stream, settings)) {
 					_parser.Parse(reader);

@@ -58,12 +58,11 @@ namespace ChefCommPlus.BusinessObjects
 		
 		public static Bitmap LoadBase64Image(string image) {
 			// Empty or null text yields no picture rather than an error. Invalid base64 throws a
-			// FormatException.
+			// FormatException. The bitmap reads from its stream for as long as it lives, so the
+			// stream is left open.
 			if (!string.IsNullOrEmpty(image)) {
 				byte[] data = Convert.FromBase64String(image);
-				using(Stream stream = new MemoryStream(data)) {
-					return new Bitmap(stream);
-				}
+				return new Bitmap(new MemoryStream(data));
 			} else {
 				return null;
 			}

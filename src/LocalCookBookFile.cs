@@ -32,9 +32,7 @@ namespace ChefCommPlus.BusinessObjects
 
         public override string ToString()
         {
-            // Reads the field directly, so a list showing this object does not register a
-            // dependency on Name.
-            return _name;
+            return Name;
         }
     }
 }

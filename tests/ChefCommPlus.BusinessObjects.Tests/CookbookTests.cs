@@ -6,6 +6,7 @@ using System.Text;
 using System.Xml;
 using ChefCommPlus.BusinessObjects;
 using ChefCommPlus.Memento;
+using UpdateControls;
 using Xunit;
 
 namespace ChefCommPlus.BusinessObjects.Tests
@@ -97,6 +98,14 @@ namespace ChefCommPlus.BusinessObjects.Tests
 
 			Cookbook full = new CookbookProvider(_file, RecipeSourceType.rstMasterCookbook, true).Cookbook;
 			Assert.Equal(Describe(new CookbookProvider(_file, RecipeSourceType.rstMasterCookbook, false).Cookbook), Describe(full));
+
+			LocalCookBookFile listed = new LocalCookBookFile { Name = "Local Cookbook", FileName = _file };
+			string shown = null;
+			Dependent row = new Dependent(() => shown = listed.ToString());
+			row.OnGet();
+			listed.Name = "Lunch";
+			row.OnGet();
+			Assert.Equal("Lunch", shown);
 		}
 
 		[Fact]
