@@ -126,8 +126,9 @@ namespace ChefCommPlus.BusinessObjects
                     // leaves both the capability and the bitmap unchanged.
                     try
                     {
-                        FileStream fs = new FileStream(_iconFile, FileMode.Open, FileAccess.Read);
-                        _groupIcon = new System.Drawing.Bitmap(fs);
+                        // The bitmap reads from its stream for as long as it lives, so it gets the
+                        // file's bytes in memory and the file is closed at once.
+                        _groupIcon = new System.Drawing.Bitmap(new MemoryStream(File.ReadAllBytes(_iconFile)));
                         if(_menu.OvenCapability == Menu.MenuType.legacy)
                         {
                             _menu.OvenCapability = Menu.MenuType.iconsOnly;
@@ -136,7 +137,6 @@ namespace ChefCommPlus.BusinessObjects
                         {
                             _menu.OvenCapability = Menu.MenuType.eventMsgsWIcons;
                         }
-                        fs.Close();
                     }
                     catch (Exception)
                     {
@@ -180,8 +180,9 @@ namespace ChefCommPlus.BusinessObjects
                     }
                     try
                     {
-                        FileStream fs = new FileStream(_legacyIconFile, FileMode.Open, FileAccess.Read);
-                        _legacyGroupIcon = new System.Drawing.Bitmap(fs);
+                        // The bitmap reads from its stream for as long as it lives, so it gets the
+                        // file's bytes in memory and the file is closed at once.
+                        _legacyGroupIcon = new System.Drawing.Bitmap(new MemoryStream(File.ReadAllBytes(_legacyIconFile)));
                         if (_menu.OvenCapability == Menu.MenuType.legacy)
                         {
                             _menu.OvenCapability = Menu.MenuType.iconsOnly;
@@ -190,7 +191,6 @@ namespace ChefCommPlus.BusinessObjects
                         {
                             _menu.OvenCapability = Menu.MenuType.eventMsgsWIcons;
                         }
-                        fs.Close();
                     }
                     catch (Exception)
                     {
@@ -637,8 +637,8 @@ namespace ChefCommPlus.BusinessObjects
         }
         /// <summary>
         /// groupIndex is taken as 0-based and named 1-based. A top-level group is named "GROUP n"
-        /// or "RECIPE n" by the type of its first child. SubItems[0] throws on an empty group, and
-        /// a null first slot matches neither name.
+        /// or "RECIPE n" by the type of its first child. An empty group, or a null first slot,
+        /// matches neither name.
         /// </summary>
         public void SetDefaults(OvenConfiguration ovenConfiguration, int groupIndex)
         {
@@ -646,13 +646,11 @@ namespace ChefCommPlus.BusinessObjects
             groupIndex = groupIndex + 1;
 
             int[] itemLevels = ovenConfiguration.OvenRevision.NumItemsByMenuLevel;
-            // Non-short-circuit & is used, so SubItems[0] is evaluated even when the owner is not
-            // the menu.
-            if (this.Owner is Menu & this.SubItems[0] is GroupItem)
+            if (this.Owner is Menu && this.SubItems.Count > 0 && this.SubItems[0] is GroupItem)
             {
                 SetName("GROUP " + groupIndex.ToString(), _menu.OvenConfiguration.OvenRevision.OvenModel);
             }
-            if ((this.Owner is Menu) & this.SubItems[0] is RecipeItem)
+            if ((this.Owner is Menu) && this.SubItems.Count > 0 && this.SubItems[0] is RecipeItem)
             {
                 SetName("RECIPE " + groupIndex.ToString(), _menu.OvenConfiguration.OvenRevision.OvenModel);
             }
@@ -670,9 +668,8 @@ namespace ChefCommPlus.BusinessObjects
         public void ResetSubGroups(OvenConfiguration ovenConfiguration, GroupItem groupItem, int index)
         {
             OvenModel.ModelType ModelType = OvenModel.GetModelType(ovenConfiguration.OvenRevision.OvenModel.OvenModelID);
-            // This tests the caller's first child, not groupItem's own, to decide whether to
-            // rename groupItem.
-            if (this.SubItems[0] is GroupItem)
+            // As in SetDefaults, groupItem is named by the type of its own first child.
+            if (groupItem.SubItems.Count > 0 && groupItem.SubItems[0] is GroupItem)
             {
                 groupItem.SetName("GROUP " + index.ToString(), ovenConfiguration.OvenRevision.OvenModel);
             }

@@ -245,7 +245,9 @@ namespace ChefCommPlus.BusinessObjects
 				}
 			}
 			catch {
-				// If the lookup throws, the stored entries are taken as they are.
+				// If the lookup throws, the stored entries are taken as they are, in place of any
+				// added before the failure.
+				_cookTemp.Clear();
 				foreach (TemperatureTableEntry ew in menuMemento.CookTemps)
 				{
 					_cookTemp.Add(ew);
@@ -265,6 +267,7 @@ namespace ChefCommPlus.BusinessObjects
                 }
                 catch
                 {
+                    _irIdleTemp.Clear();
                     foreach (TemperatureTableEntry ew in menuMemento.IRIdleTemps)
                     {
                         _irIdleTemp.Add(ew);

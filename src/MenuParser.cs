@@ -457,8 +457,12 @@ namespace ChefCommPlus.BusinessObjects
                 settings.ValidationType = ValidationType.Schema;
                 // The schemas are embedded resources looked up relative to the runtime type's
                 // namespace. For a subclass in another namespace, the lookup finds nothing.
-                settings.Schemas.Add(null, new XmlTextReader(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(this.GetType(), "Schema.menu.xsd")));
-                settings.Schemas.Add(null, new XmlTextReader(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(this.GetType(), "Schema.oven.xsd")));
+                // Add reads each schema in full, so its reader and resource stream are closed
+                // right after.
+                using (XmlReader schema = new XmlTextReader(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(this.GetType(), "Schema.menu.xsd")))
+                    settings.Schemas.Add(null, schema);
+                using (XmlReader schema = new XmlTextReader(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(this.GetType(), "Schema.oven.xsd")))
+                    settings.Schemas.Add(null, schema);
                 using (XmlReader reader = XmlReader.Create(stream, settings))
                 {
                     // Validation runs while the document is read, so a document that does not

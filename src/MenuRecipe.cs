@@ -671,8 +671,8 @@ namespace ChefCommPlus.BusinessObjects
 			}
 		}
 		/// <summary>
-		/// Returns null when the recipe is valid or empty, or an error text. Any exception is
-		/// swallowed, and the result is then null, so a failure counts as valid.
+		/// Returns null when the recipe is valid or empty, or an error text. An exception gives its
+		/// message, so a failure counts as invalid.
 		/// </summary>
 		public string ValidateEvents(OvenConfiguration ovenConfiguration)
 		{
@@ -774,8 +774,9 @@ namespace ChefCommPlus.BusinessObjects
 					}
 				}
 			}
-			catch (Exception)
+			catch (Exception e)
 			{
+				return e.Message;
 			}
 			return null; // means true
 		}
@@ -1488,12 +1489,19 @@ namespace ChefCommPlus.BusinessObjects
 			return recipeEvent;
 		}
 		/// <summary>
-		/// Removes only from the main list; the stage lists still hold the event.
+		/// Removes the event from the main list and from the three stage lists that NewRecipeEvent
+		/// also added it to.
 		/// </summary>
 		public void DeleteRecipeEvent(MenuRecipeEvent recipeEvent)
 		{
 			_dynRecipeEvents.OnSet();
+			_dynRecipeEventsPrimary.OnSet();
+			_dynRecipeEventsSecondary.OnSet();
+			_dynRecipeEventsTerciary.OnSet();
 			_recipeEvents.Remove(recipeEvent);
+			_recipeEventsPrimary.Remove(recipeEvent);
+			_recipeEventsSecondary.Remove(recipeEvent);
+			_recipeEventsTerciary.Remove(recipeEvent);
 			_savedObject.SetDirty();
 		}
 		/// <summary>
@@ -1687,9 +1695,10 @@ namespace ChefCommPlus.BusinessObjects
 					}
 					try
 					{
-						FileStream openStream = new FileStream(_iconFile, FileMode.Open, FileAccess.Read);
-						_icon = new Bitmap(openStream);
-						openStream.Close();
+						// The bitmap reads from its stream for as long as it lives, so it gets the
+						// file's bytes in memory and the file is closed at once.
+						_icon = new Bitmap(new MemoryStream(File.ReadAllBytes(_iconFile)));
+						_savedObject.SetDirty();
 					}
 					catch (Exception)
 					{
@@ -1733,9 +1742,10 @@ namespace ChefCommPlus.BusinessObjects
 					}
 					try
 					{
-						FileStream openStream = new FileStream(_legacyIconFile, FileMode.Open, FileAccess.Read);
-						_legacyIcon = new Bitmap(openStream);
-						openStream.Close();
+						// The bitmap reads from its stream for as long as it lives, so it gets the
+						// file's bytes in memory and the file is closed at once.
+						_legacyIcon = new Bitmap(new MemoryStream(File.ReadAllBytes(_legacyIconFile)));
+						_savedObject.SetDirty();
 					}
 					catch (Exception)
 					{

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using ChefCommPlus.Measures;
 using System.Xml;
 
@@ -220,8 +221,8 @@ namespace ChefCommPlus.BusinessObjects
             writer.WriteStartElement("recipe");
             writer.WriteAttributeString("idval", recipe.ID);
             writer.WriteAttributeString("name", DisplayNameUtil.ToString(recipe.DisplayName));
-            // Written as whole or fractional seconds using the current culture's number format.
-            writer.WriteAttributeString("cookTimeSecs", recipe.CookTime.TotalSeconds.ToString());
+            // Written as whole or fractional seconds, with a point as the decimal separator.
+            writer.WriteAttributeString("cookTimeSecs", recipe.CookTime.TotalSeconds.ToString(CultureInfo.InvariantCulture));
             writer.WriteAttributeString("oscRackOn", recipe.OSCRackOn ? "true" : "false");
             if (!string.IsNullOrEmpty(recipe.IconFile))
             {
@@ -255,12 +256,12 @@ namespace ChefCommPlus.BusinessObjects
             if (OvenRevision.RevisionType.rtG5 == revType && recipe.ShelvesSelection > 0)
             {
                 writer.WriteWhitespace("\n      ");
-                writer.WriteElementString("fanReverseTime", recipe.FanTimeR.TotalSeconds.ToString());
+                writer.WriteElementString("fanReverseTime", recipe.FanTimeR.TotalSeconds.ToString(CultureInfo.InvariantCulture));
             }
             if (OvenRevision.RevisionType.rtHHD_PAN == revType || OvenRevision.RevisionType.rtHHS_PAN == revType)
             {
                 writer.WriteWhitespace("\n      ");
-                writer.WriteElementString("checkFoodTime", recipe.CheckFoodTime.TotalSeconds.ToString());
+                writer.WriteElementString("checkFoodTime", recipe.CheckFoodTime.TotalSeconds.ToString(CultureInfo.InvariantCulture));
             }
             // The conveyor block is present only when the reverse belt speed is positive;
             // ProfileTemp must then be set, or TableIndex throws.
@@ -271,9 +272,9 @@ namespace ChefCommPlus.BusinessObjects
                 writer.WriteWhitespace("\n      ");
                 writer.WriteElementString("ProfileTempIndex", recipe.ProfileTemp.TableIndex.ToString());
                 writer.WriteWhitespace("\n      ");
-                writer.WriteElementString("BeltSpeedR", recipe.BeltSpeedR.TotalSeconds.ToString());
+                writer.WriteElementString("BeltSpeedR", recipe.BeltSpeedR.TotalSeconds.ToString(CultureInfo.InvariantCulture));
                 writer.WriteWhitespace("\n      ");
-                writer.WriteElementString("BeltSpeedF", recipe.BeltSpeedF.TotalSeconds.ToString());
+                writer.WriteElementString("BeltSpeedF", recipe.BeltSpeedF.TotalSeconds.ToString(CultureInfo.InvariantCulture));
                 writer.WriteWhitespace("\n      ");
                 writer.WriteEndElement();
             }

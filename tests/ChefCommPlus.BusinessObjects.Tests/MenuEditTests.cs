@@ -66,6 +66,9 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			MenuRecipe recipe = ((RecipeItem)group.SubItems[7]).MenuRecipe;
 			Assert.Equal("RECIPE 8", group.SubItems[7].Name);
 			Assert.Equal(3, recipe.RecipeEvents.Count);
+			GroupItem empty = menu.NewGroupItem(1);
+			empty.SetDefaults(menu.OvenConfiguration, 1);
+			empty.NewGroupItem(0).SetDefaults(menu.OvenConfiguration, 0);
 			Assert.Equal(new[] { "AIR 10" }, recipe.RecipeEvents[2].CookModes.Select(m => m.OvenCookMode.ID + " " + m.PercentPower));
 
 			Menu g5 = NewMenu("G5");
