@@ -78,6 +78,7 @@ namespace ChefCommPlus.BusinessObjects
         /// </summary>
         public void LoadConfigurations()
         {
+            _dynOvenConfigurations.OnSet();
             _ovenConfigurations.Clear();
             _activeOvenConfigurations.Clear();
             try

@@ -253,13 +253,9 @@ namespace ChefCommPlus.BusinessObjects
             // An empty byte array means no image and leaves Image unset; a null array throws here.
             if (image.Length > 0)
             {
-                using (MemoryStream stream = new MemoryStream(image))
-                {
-                    // Image.FromStream can require its stream to stay open for the image's
-                    // lifetime, so disposing the MemoryStream here affects how the image can be
-                    // used later.
-                    configurationItem.Image = Image.FromStream(stream);
-                }
+                // Image.FromStream can require its stream to stay open for the image's lifetime,
+                // so the MemoryStream is left open.
+                configurationItem.Image = Image.FromStream(new MemoryStream(image));
             }
 
             configurationItem.Description = description;

@@ -18,8 +18,8 @@ namespace ChefCommPlus.BusinessObjects
             settings.ValidationType = ValidationType.Schema;
             // The schema is an embedded resource named relative to this type's namespace;
             // validation errors during reading throw instead of producing a partial catalogue.
-            settings.Schemas.Add(null,
-                                 new XmlTextReader(Assembly.GetExecutingAssembly().GetManifestResourceStream(typeof(OvenModelSerializier), "Schema.oven.xsd")));
+            using (XmlReader schema = new XmlTextReader(Assembly.GetExecutingAssembly().GetManifestResourceStream(typeof(OvenModelSerializier), "Schema.oven.xsd")))
+                settings.Schemas.Add(null, schema);
 
             // Validation happens while the reader parses, so an invalid file throws out of
             // ReadOvenModels and the reader is still disposed.

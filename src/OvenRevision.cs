@@ -187,6 +187,7 @@ namespace ChefCommPlus.BusinessObjects
 		private TimeSpan _recipeSettings_DefaultFanReverseTime;
 		private TimeSpan _recipeSettings_CookTimeIncrements;
 		private TimeSpan _recipeSettings_MaximumCookTime;
+		private TimeSpan _recipeSettings_MaximumFanReverseTime;
 		private List<TimeSpan> _recipeSettings_CookTimeRange = new List<TimeSpan>();
 		/// <summary>
 		/// Starts at 60 minutes unless the setter replaces it.
@@ -231,19 +232,15 @@ namespace ChefCommPlus.BusinessObjects
 			}
 		}
 		
-		/// <summary>
-		/// Reads and writes the same field as RecipeSettings_MaximumCookTime, so setting either one
-		/// changes both.
-		/// </summary>
 		public TimeSpan RecipeSettings_MaximumFanReverseTime
 		{
 			get
 			{
-				return _recipeSettings_MaximumCookTime;
+				return _recipeSettings_MaximumFanReverseTime;
 			} 
 			set
 			{
-				_recipeSettings_MaximumCookTime = value;	
+				_recipeSettings_MaximumFanReverseTime = value;	
 			}
 		}
 		

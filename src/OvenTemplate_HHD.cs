@@ -254,9 +254,10 @@ namespace ChefCommPlus.BusinessObjects
                 // share the group button and label coordinates below.
                 if (!_top) r.Y = hk;
                 // Clone copies the pixels into a new bitmap, so the button rectangles are in the
-                // coordinates of the half image, not the full resource. The previous _faceplate
-                // reference is dropped without being disposed.
+                // coordinates of the half image, not the full resource. The full image is then
+                // disposed.
                 Bitmap nb = b.Clone(r, b.PixelFormat);
+                b.Dispose();
                 _faceplate = nb;
             }
         }
@@ -519,10 +520,9 @@ namespace ChefCommPlus.BusinessObjects
         {
             if (TemplateID.HHD_2Bottom == _templateId)
             {
-                // The defaults read group 0, item 0, which is used whenever the condition below is
-                // false, whatever index was passed in.
-                int groupIndex = 0;
-                int itemIndex = 0;
+                // The row's item of the parent group, folded as in TranslateMenuIndex.
+                int groupIndex = _parentGroupIndex;
+                int itemIndex = index;
                 if (_parentGroupIndex > 3 && index > 4)
                 {
                     groupIndex = _parentGroupIndex;

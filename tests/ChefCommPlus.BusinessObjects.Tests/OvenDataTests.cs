@@ -4,6 +4,7 @@ using System.Linq;
 using ChefCommPlus.BusinessObjects;
 using ChefCommPlus.Measures;
 using ChefCommPlus.Memento;
+using UpdateControls;
 using Xunit;
 
 namespace ChefCommPlus.BusinessObjects.Tests
@@ -20,6 +21,8 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			Assert.Equal(new[] { 8, 8 }, c3.NumItemsByMenuLevel);
 			Assert.Equal(3, c3.RecipeEvents_EventsPerRecipe);
 			Assert.Equal(TimeSpan.FromMinutes(15), c3.RecipeSettings_MaximumCookTime);
+			OvenRevision fanReverse = new OvenRevision(c3.OvenModel, "C3-X") { RecipeSettings_MaximumCookTime = TimeSpan.FromMinutes(15), RecipeSettings_MaximumFanReverseTime = TimeSpan.FromSeconds(30) };
+			Assert.Equal(TimeSpan.FromMinutes(15), fanReverse.RecipeSettings_MaximumCookTime);
 
 			OvenCookMode wave = provider.GetOvenModel("BULLET").LookupOvenCookMode("wave");
 			Assert.Equal(OvenCookMode.ModeType.Range, wave.Type);
@@ -128,7 +131,12 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			provider.DeleteOvenConfiguration(provider.GetOvenConfiguration("Bullet"));
 			provider.SaveConfigurations();
 
+			OvenConfiguration[] shown = null;
+			Dependent view = new Dependent(() => shown = provider.ActiveOvenConfigurations.ToArray());
+			view.OnGet();
 			provider.LoadConfigurations();
+			view.OnGet();
+			Assert.Equal(provider.ActiveOvenConfigurations, shown);
 			Assert.Equal(new[] { "GM USA", "I3", "i5 Multi", "Encore", "HHB", "HHD", "HHS", "Store HHB" },
 				provider.ActiveOvenConfigurations.Select(c => c.OvenConfigurationID));
 			OvenConfiguration reloaded = provider.GetOvenConfiguration("Store HHB");

@@ -73,6 +73,9 @@ namespace ChefCommPlus.BusinessObjects.Tests
 			OvenPreviewInterface four = hhd.GetActiveTemplate(1);
 			Assert.True(four.UpButtonClicked(Centre(four.UpButton)));
 			Assert.Equal((int)OvenTemplate_HHD.TemplateID.HHD_2Bottom, four.UpButtonId());
+			Menu menu = new Menu();
+			RecipeItem row = menu.NewGroupItem().NewRecipeItem(2);
+			Assert.Same(row, new OvenTemplateManager("HHD", menu).GetTemplate(4).MenuItem(2));
 
 			OvenTemplateManager hhs = new OvenTemplateManager("HHS", new Menu());
 			OvenPreviewInterface third = hhs.GetTemplate(2);
