@@ -31,7 +31,8 @@ namespace ChefCommPlus.BusinessObjects
                 settings.ValidationType = ValidationType.Schema;
                 try
                 {
-                    settings.Schemas.Add(null, new XmlTextReader(Assembly.GetExecutingAssembly().GetManifestResourceStream(typeof(OvenConfigurationSerializer), "Schema.ovenConfiguration.xsd")));
+                    using (XmlReader schema = new XmlTextReader(Assembly.GetExecutingAssembly().GetManifestResourceStream(typeof(OvenConfigurationSerializer), "Schema.ovenConfiguration.xsd")))
+                        settings.Schemas.Add(null, schema);
                 }
                 catch (Exception)
                 {
