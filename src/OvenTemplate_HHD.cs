@@ -520,16 +520,10 @@ namespace ChefCommPlus.BusinessObjects
         {
             if (TemplateID.HHD_2Bottom == _templateId)
             {
-                // The row's item of the parent group, folded as in TranslateMenuIndex.
+                // The row's item of the parent group, folded by TranslateMenuIndex: for example,
+                // with a parent group above 3, index 9 gives item 4.
                 int groupIndex = _parentGroupIndex;
-                int itemIndex = index;
-                if (_parentGroupIndex > 3 && index > 4)
-                {
-                    groupIndex = _parentGroupIndex;
-                    // The same modulo as TranslateMenuIndex: for example, index 9 gives item 4 of
-                    // the parent group.
-                    itemIndex = index % 5;
-                }
+                int itemIndex = TranslateMenuIndex(index);
                 // The cast throws InvalidCastException if that sub-item is not a GroupItem, so the
                 // null check only covers a null entry.
                 GroupItem g = (GroupItem) OvenPreviewInterface._menu.SubItems[groupIndex];
