@@ -189,7 +189,7 @@ namespace ChefCommPlus.BusinessObjects
             bool oscRackOn, int shelves, int shelfNumber, bool enhancedCookTime, string iconFile)
         {
             recipe.DisplayName = new List<string>(displayName);
-            recipe.CookTime = new TimeSpan(cookTimeSeconds * 10000000L);
+            recipe.CookTime = new TimeSpan(cookTimeSeconds * TimeSpan.TicksPerSecond);
             recipe.OSCRackOn = oscRackOn;
             recipe.ShelvesSelection = shelves;
             recipe.ShelfNumber = shelfNumber;
@@ -219,22 +219,22 @@ namespace ChefCommPlus.BusinessObjects
 
         protected override void SetBeltSpeedR(Menu menu, MenuRecipe recipe, int seconds)
         {
-            recipe.BeltSpeedR = new TimeSpan(seconds * 10000000L);
+            recipe.BeltSpeedR = new TimeSpan(seconds * TimeSpan.TicksPerSecond);
         }
 
         protected override void SetBeltSpeedF(Menu menu, MenuRecipe recipe, int seconds)
         {
-            recipe.BeltSpeedF = new TimeSpan(seconds * 10000000L);
+            recipe.BeltSpeedF = new TimeSpan(seconds * TimeSpan.TicksPerSecond);
         }
 
         protected override void SetFanReverseTime(Menu menu, MenuRecipe recipe, int seconds)
         {
-            recipe.FanTimeR = new TimeSpan(seconds * 10000000L);
+            recipe.FanTimeR = new TimeSpan(seconds * TimeSpan.TicksPerSecond);
         }
 
         protected override void SetCheckFoodTime(Menu menu, MenuRecipe recipe, int seconds)
         {
-            recipe.CheckFoodTime = new TimeSpan(seconds * 10000000L);
+            recipe.CheckFoodTime = new TimeSpan(seconds * TimeSpan.TicksPerSecond);
         }
 
         protected override MenuRecipeEvent CreateRecipeEvent(Menu menu, MenuRecipe recipe,

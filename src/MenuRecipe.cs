@@ -139,7 +139,7 @@ namespace ChefCommPlus.BusinessObjects
 			_ovenConfigurationID = recipeMemento.OvenConfigurationID;
 			// The memento holds whole seconds; times 10,000,000 gives ticks, so 90 becomes
 			// 900,000,000 ticks, which is 1:30.
-			CookTime = new TimeSpan(recipeMemento.CookTime * 10000000L);
+			CookTime = new TimeSpan(recipeMemento.CookTime * TimeSpan.TicksPerSecond);
 			EnhancedCookTime = recipeMemento.EnhancedCookTime;
 			// Any fraction of a second is dropped, so 12.7 s becomes 12 s.
 			FanTimeR = new TimeSpan(0, 0, (int)recipeMemento.FanTimeR.TotalSeconds);
@@ -176,7 +176,7 @@ namespace ChefCommPlus.BusinessObjects
 			_ovenConfigurationID = recipeMemento.OvenConfigurationID;
 			Notes = recipeMemento.RecipeProcess;
 			Vessel = recipeMemento.VesselID;
-			CookTime = new TimeSpan(recipeMemento.CookTime * 10000000L);
+			CookTime = new TimeSpan(recipeMemento.CookTime * TimeSpan.TicksPerSecond);
 			OSCRackOn = recipeMemento.OscRackOn;
 			Icon = recipeMemento.IconImage;
 
@@ -278,9 +278,9 @@ namespace ChefCommPlus.BusinessObjects
 					if (recipeMemento.PrimaryCookTemperatureEntry == null)
 					{
 						MWPulse = recipeMemento.MWPulse;
-						PrimaryCookTime = new TimeSpan(recipeMemento.CookTime * 10000000L);
+						PrimaryCookTime = new TimeSpan(recipeMemento.CookTime * TimeSpan.TicksPerSecond);
 						PrimaryOvenType = "Impingement";
-						PrimaryExpiryTime = new TimeSpan(recipeMemento.PrimaryExpiryTime * 10000000L);
+						PrimaryExpiryTime = new TimeSpan(recipeMemento.PrimaryExpiryTime * TimeSpan.TicksPerSecond);
 
 						if (recipeMemento.CookTemperatureEntry == null)
 						{
@@ -319,9 +319,9 @@ namespace ChefCommPlus.BusinessObjects
 					{
 						// Dual cook.
 						MWPulse = recipeMemento.MWPulse;
-						PrimaryCookTime = new TimeSpan(recipeMemento.PrimaryCookTime * 10000000L);
+						PrimaryCookTime = new TimeSpan(recipeMemento.PrimaryCookTime * TimeSpan.TicksPerSecond);
 						PrimaryOvenType = recipeMemento.PrimaryOvenType;
-						PrimaryExpiryTime = new TimeSpan(recipeMemento.PrimaryExpiryTime * 10000000L);
+						PrimaryExpiryTime = new TimeSpan(recipeMemento.PrimaryExpiryTime * TimeSpan.TicksPerSecond);
 
 
 						if (recipeMemento.PrimaryCookTemperatureEntry == null)
@@ -357,9 +357,9 @@ namespace ChefCommPlus.BusinessObjects
 					}
 
 
-					SecondaryCookTime = new TimeSpan(recipeMemento.SecondaryCookTime * 10000000L);
+					SecondaryCookTime = new TimeSpan(recipeMemento.SecondaryCookTime * TimeSpan.TicksPerSecond);
 					SecondaryOvenType = recipeMemento.SecondaryOvenType;
-					SecondaryExpiryTime = new TimeSpan(recipeMemento.SecondaryExpiryTime * 10000000L);
+					SecondaryExpiryTime = new TimeSpan(recipeMemento.SecondaryExpiryTime * TimeSpan.TicksPerSecond);
 					if (recipeMemento.SecondaryCookTemperatureEntry == null)
 					{
 						SecondaryCookTemp = null;
@@ -387,9 +387,9 @@ namespace ChefCommPlus.BusinessObjects
 						}
 						recipeEvent.InstructionSecondary = eventMemento.InstructionSecondary;
 					}
-					TerciaryCookTime = new TimeSpan(recipeMemento.TerciaryCookTime * 10000000L);
+					TerciaryCookTime = new TimeSpan(recipeMemento.TerciaryCookTime * TimeSpan.TicksPerSecond);
 					TerciaryOvenType = recipeMemento.TerciaryOvenType;
-					TerciaryExpiryTime = new TimeSpan(recipeMemento.TerciaryExpiryTime * 10000000L);
+					TerciaryExpiryTime = new TimeSpan(recipeMemento.TerciaryExpiryTime * TimeSpan.TicksPerSecond);
 					if (recipeMemento.TerciaryCookTemperatureEntry == null)
 					{
 						TerciaryCookTemp = null;

@@ -140,22 +140,22 @@ namespace ChefCommPlus.BusinessObjects
         {
             ovenRevision.RecipeEvents_EventsPerRecipe = maxNumEvents;
             // TimeSpan counts 100 ns ticks, so seconds times 10,000,000 gives ticks; 90 seconds
-            // becomes 900,000,000 ticks, or 1:30. The long literal keeps the product from
-            // overflowing int.
-            ovenRevision.RecipeSettings_MaximumCookTime = new TimeSpan(maxCookTimeSeconds * 10000000L);
-            ovenRevision.RecipeSettings_CookTimeIncrements = new TimeSpan(cookTimeIncrementSeconds * 10000000L);
+            // becomes 900,000,000 ticks, or 1:30. TicksPerSecond is a long, which keeps the
+            // product from overflowing int.
+            ovenRevision.RecipeSettings_MaximumCookTime = new TimeSpan(maxCookTimeSeconds * TimeSpan.TicksPerSecond);
+            ovenRevision.RecipeSettings_CookTimeIncrements = new TimeSpan(cookTimeIncrementSeconds * TimeSpan.TicksPerSecond);
         }
 
         protected override void AddBeltSpeedR(List<OvenModel> ovenDatabase, OvenRevision ovenRevision, int seconds)
         {
             // Belt speeds come as whole seconds and use the same tick conversion, e.g. 300 seconds
             // is 5 minutes.
-            ovenRevision.NewRecipeSettings_BeltSpeedRangeR(new TimeSpan(seconds * 10000000L));
+            ovenRevision.NewRecipeSettings_BeltSpeedRangeR(new TimeSpan(seconds * TimeSpan.TicksPerSecond));
         }
 
         protected override void AddBeltSpeedF(List<OvenModel> ovenDatabase, OvenRevision ovenRevision, int seconds)
         {
-            ovenRevision.NewRecipeSettings_BeltSpeedRangeF(new TimeSpan(seconds * 10000000L));
+            ovenRevision.NewRecipeSettings_BeltSpeedRangeF(new TimeSpan(seconds * TimeSpan.TicksPerSecond));
         }
 
         protected override void AddGasConveyorProfileTemperature(List<OvenModel> ovenDatabase,

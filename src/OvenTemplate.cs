@@ -368,7 +368,7 @@ namespace ChefCommPlus.BusinessObjects
         {
             // This faceplate has no top button. The getter always returns an empty rectangle, and
             // the setter discards any value.
-            get { return new Rectangle(0,0,0,0); } // Not Applicable
+            get { return Rectangle.Empty; } // Not Applicable
             set { }
         }
 
