@@ -30,7 +30,6 @@ namespace ChefCommPlus.BusinessObjects
 
         public static string DataFilePath(string fileName)
         {
-            string appDataDirectory = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
             return System.IO.Path.Combine(DataFileDirectory(), fileName);
         }
         /// <summary>

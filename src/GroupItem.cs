@@ -667,7 +667,6 @@ namespace ChefCommPlus.BusinessObjects
         }
         public void ResetSubGroups(OvenConfiguration ovenConfiguration, GroupItem groupItem, int index)
         {
-            OvenModel.ModelType ModelType = OvenModel.GetModelType(ovenConfiguration.OvenRevision.OvenModel.OvenModelID);
             // As in SetDefaults, groupItem is named by the type of its own first child.
             if (groupItem.SubItems.Count > 0 && groupItem.SubItems[0] is GroupItem)
             {

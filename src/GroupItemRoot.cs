@@ -37,12 +37,9 @@ namespace ChefCommPlus.BusinessObjects
 		public void DeleteGroupItem(GroupItem groupItem)
 		{
 			_dynGroupItems.OnSet();
-			int dIndex = IndexOfGroupItem(groupItem);
-			int newIndex = dIndex+1;
-
 			// Gives the deleted group a default name of "GROUP n", where n is its 1-based
 			// position.
-			groupItem.SetName("GROUP " + newIndex, _menu.OvenConfiguration.OvenRevision.OvenModel);
+			groupItem.SetName("GROUP " + (IndexOfGroupItem(groupItem) + 1), _menu.OvenConfiguration.OvenRevision.OvenModel);
 			
 			int j = 0;
 			// DeleteSubItem leaves each slot empty, so every sub-item is deleted. The group keeps

@@ -53,8 +53,7 @@ namespace ChefCommPlus.BusinessObjects
         {
             get 
             {
-                List<string> displayName = DisplayName;
-                return DisplayNameUtil.ToMultiline(displayName); 
+                return DisplayNameUtil.ToMultiline(DisplayName); 
             }
         }
 
@@ -124,7 +123,7 @@ namespace ChefCommPlus.BusinessObjects
                 // Text from the first '(' onward is dropped from the first line, e.g. "Pizza
                 // (12in)" becomes "Pizza ".
                 string[] splitDisplayName = DisplayName[0].Split(splitter);
-                DisplayName[0] = splitDisplayName[0].ToString();
+                DisplayName[0] = splitDisplayName[0];
 
             }
             catch (Exception)

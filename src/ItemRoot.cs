@@ -104,8 +104,7 @@ namespace ChefCommPlus.BusinessObjects
 			_dynGroupItems.OnSet();
 			// The group keeps its slot; it is reset to defaults for its position instead of being
 			// removed, so later indices stay put.
-			int myIndex = IndexOfGroupItem(groupItem);
-			groupItem.SetDefaults(_menu.OvenConfiguration, myIndex);
+			groupItem.SetDefaults(_menu.OvenConfiguration, IndexOfGroupItem(groupItem));
 			_savedObject.SetDirty();
 		}
 

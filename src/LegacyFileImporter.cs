@@ -131,8 +131,7 @@ namespace ChefCommPlus.BusinessObjects
 					}
 
 					string level2Time = NextValue();
-					RecipeItem recipeItem = null;
-					recipeItem = level1GroupItem.NewRecipeItem();
+					RecipeItem recipeItem = level1GroupItem.NewRecipeItem();
 					recipeItem.MenuRecipe = _menu.NewRecipe();
 					recipeItem.SetName(level2Name, _ovenRevision.OvenModel);
 					if(_ovenRevision.IdleIRTemp_IdleIRRange.Count > 0)

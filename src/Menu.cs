@@ -179,7 +179,7 @@ namespace ChefCommPlus.BusinessObjects
 
 				}
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
 				//THIS IS A HACK as the above update relies on GroupTemps
 				//with are only populated with duplicate menus which are full.

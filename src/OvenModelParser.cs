@@ -87,8 +87,8 @@ namespace ChefCommPlus.BusinessObjects
         /// InvalidOperationException.
         /// </summary>
         private Stack<AddTemperatureDelegate> _addTemperatureDelegateStack = new Stack<AddTemperatureDelegate>();
-        private Stack<SetDefaultIndexDelegate> _setDefaultIndexDelegateStack = new Stack<OvenModelParser<OvenDatabaseType, OvenModelType, OvenRevisionType, ConfigurationItemType>.SetDefaultIndexDelegate>();
-        private Stack<SetDefaultIndexDelegate> _setDefaultIndex2DelegateStack = new Stack<OvenModelParser<OvenDatabaseType, OvenModelType, OvenRevisionType, ConfigurationItemType>.SetDefaultIndexDelegate>();
+        private Stack<SetDefaultIndexDelegate> _setDefaultIndexDelegateStack = new Stack<SetDefaultIndexDelegate>();
+        private Stack<SetDefaultIndexDelegate> _setDefaultIndex2DelegateStack = new Stack<SetDefaultIndexDelegate>();
         /// <summary>
         /// Works like the temperature stack above, but for the shared "seconds" belt speed spec
         /// used by beltspeedR and beltspeedF.

@@ -240,8 +240,6 @@ namespace ChefCommPlus.BusinessObjects
         {
             if (_split)
             {
-                Size s = _faceplate.Size;
-                Size h = new Size(s.Width, s.Height / 2);
                 // This cast assumes the embedded PNG loads as a Bitmap, which Image.FromStream
                 // returns for raster formats.
                 Bitmap b = (Bitmap)_faceplate;

@@ -96,10 +96,7 @@ namespace ChefCommPlus.BusinessObjects
 				this.MenuRecipe = menu.NewRecipe();
 			}
 			this.MenuRecipe.SetDefaults(menu.OvenConfiguration, rIndex);
-			string itemNamePrefix;
-			OvenRevision.RevisionType rType = OvenRevision.GetRevisionType(menu.OvenConfiguration.OvenRevision.RevisionID);
-			itemNamePrefix = "RECIPE ";
-			SetName(itemNamePrefix, menu.OvenConfiguration.OvenRevision.OvenModel);
+			SetName("RECIPE ", menu.OvenConfiguration.OvenRevision.OvenModel);
 		}
 
 		public override List<string> DisplayName
