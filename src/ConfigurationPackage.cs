@@ -53,7 +53,7 @@ namespace ChefCommPlus.BusinessObjects
 			// Only a package built with a manifest is written.
 			if (_change)
 			{
-				string DataFileDirectory = FileUtil.DataFileDirectory();
+				string dataFileDirectory = FileUtil.DataFileDirectory();
 
 				// Copy each file in temp directory over to data file directory
 				DirectoryInfo info = new DirectoryInfo(_tempDirectory);
@@ -61,7 +61,7 @@ namespace ChefCommPlus.BusinessObjects
 				// skipped. Existing files are overwritten.
 				foreach (FileInfo file in info.GetFiles())
 				{
-					file.CopyTo(Path.Combine(DataFileDirectory, file.Name), true);
+					file.CopyTo(Path.Combine(dataFileDirectory, file.Name), true);
 				}
 
 				// Serialize the manifest to data file directory

@@ -56,20 +56,20 @@ namespace ChefCommPlus.BusinessObjects
 				return true;
 			for (int i = 0; i < _first.SubItems.Count; ++i)
 			{
-				Item item1 = _first.SubItems[i];
-				if (item1 == null)
+				Item firstSubItem = _first.SubItems[i];
+				if (firstSubItem == null)
 				{
 					if (_second.SubItems[i] != null)
 						return true;
 				}
-				else if (item1 is GroupItem)
+				else if (firstSubItem is GroupItem)
 				{
-					if (_menuDifference.IsGroupDifferent((GroupItem)item1))
+					if (_menuDifference.IsGroupDifferent((GroupItem)firstSubItem))
 						return true;
 				}
 				else
 				{
-					if (_menuDifference.IsRecipeDifferent((RecipeItem)item1))
+					if (_menuDifference.IsRecipeDifferent((RecipeItem)firstSubItem))
 						return true;
 				}
 			}

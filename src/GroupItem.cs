@@ -112,12 +112,12 @@ namespace ChefCommPlus.BusinessObjects
                 _iconFile = value;
                 if (!string.IsNullOrEmpty(_iconFile) && (_groupIcon == null))
                 {
-                    string Dir = Path.GetDirectoryName(_iconFile);
-                    if (Dir.Equals("icons", StringComparison.CurrentCultureIgnoreCase))
+                    string directory = Path.GetDirectoryName(_iconFile);
+                    if (directory.Equals("icons", StringComparison.CurrentCultureIgnoreCase))
                     {
                         _iconFile = Path.GetDirectoryName(_menu.FullName) + Path.DirectorySeparatorChar + "icons" + Path.DirectorySeparatorChar + Path.GetFileName(_iconFile);
                     }
-                    else if (Dir.Equals("images", StringComparison.CurrentCultureIgnoreCase))
+                    else if (directory.Equals("images", StringComparison.CurrentCultureIgnoreCase))
                     {
                         _iconFile = Path.GetDirectoryName(_menu.FullName) + Path.DirectorySeparatorChar + "images" + Path.DirectorySeparatorChar + Path.GetFileName(_iconFile);
                     }
@@ -169,12 +169,12 @@ namespace ChefCommPlus.BusinessObjects
                 _legacyIconFile = value;
                 if (!string.IsNullOrEmpty(_legacyIconFile) && (_legacyGroupIcon == null))
                 {
-                    string Dir = Path.GetDirectoryName(_legacyIconFile);
-                    if (Dir.Equals("icons", StringComparison.CurrentCultureIgnoreCase))
+                    string directory = Path.GetDirectoryName(_legacyIconFile);
+                    if (directory.Equals("icons", StringComparison.CurrentCultureIgnoreCase))
                     {
                         _legacyIconFile = Path.GetDirectoryName(_menu.FullName) + Path.DirectorySeparatorChar + "icons" + Path.DirectorySeparatorChar + Path.GetFileName(_legacyIconFile);
                     }
-                    else if (Dir.Equals("images", StringComparison.CurrentCultureIgnoreCase))
+                    else if (directory.Equals("images", StringComparison.CurrentCultureIgnoreCase))
                     {
                         _legacyIconFile = Path.GetDirectoryName(_menu.FullName) + Path.DirectorySeparatorChar + "images" + Path.DirectorySeparatorChar + Path.GetFileName(_legacyIconFile);
                     }
@@ -357,25 +357,25 @@ namespace ChefCommPlus.BusinessObjects
 
             if (menu.OvenConfiguration != null && menu.OvenConfiguration.OvenRevision != null)
             {
-                OvenModel.ModelType ModelType = OvenModel.GetModelType(_menu.OvenConfiguration.OvenRevision.OvenModel.OvenModelID);
-                OvenRevision.RevisionType ovenRevision = OvenRevision.GetRevisionType(_menu.OvenRevision.RevisionID);
+                OvenModel.ModelType modelType = OvenModel.GetModelType(_menu.OvenConfiguration.OvenRevision.OvenModel.OvenModelID);
+                OvenRevision.RevisionType revisionType = OvenRevision.GetRevisionType(_menu.OvenRevision.RevisionID);
                 // Level 1 groups are named according to the model type; deeper levels use the
                 // level label or "RECIPE n".
                 if(glevel == 1)
                 {
-                    if (ModelType == OvenModel.ModelType.mtHHC)
+                    if (modelType == OvenModel.ModelType.mtHHC)
                     {
                         SetName(Util.HHCConveyorGroupTitle(), menu.OvenConfiguration.OvenRevision.OvenModel);
                     }
-                    else if (ovenRevision == OvenRevision.RevisionType.rtSotaItemsOnly)
+                    else if (revisionType == OvenRevision.RevisionType.rtSotaItemsOnly)
                     {
                         SetName("GROUP", menu.OvenConfiguration.OvenRevision.OvenModel);
                     }
-                    else if (ModelType == OvenModel.ModelType.mtG5)
+                    else if (modelType == OvenModel.ModelType.mtG5)
                     {
                         SetName(menu.OvenConfiguration.OvenRevision.LabelByMenuLevel[glevel-1], menu.OvenConfiguration.OvenRevision.OvenModel, glevel-1);
                     }
-                    else if (ModelType == OvenModel.ModelType.mtHHD || ModelType == OvenModel.ModelType.mtHHD_PAN || ModelType == OvenModel.ModelType.mtHHS_PAN || ModelType == OvenModel.ModelType.mtI3_PBLX || ModelType == OvenModel.ModelType.mtHHS)
+                    else if (modelType == OvenModel.ModelType.mtHHD || modelType == OvenModel.ModelType.mtHHD_PAN || modelType == OvenModel.ModelType.mtHHS_PAN || modelType == OvenModel.ModelType.mtI3_PBLX || modelType == OvenModel.ModelType.mtHHS)
                     {
                         SetName(menu.OvenConfiguration.OvenRevision.LabelByMenuLevel[glevel-1], menu.OvenConfiguration.OvenRevision.OvenModel, glevel-1);
                     }
@@ -384,11 +384,11 @@ namespace ChefCommPlus.BusinessObjects
                 }
                 else
                 {
-                    if (ModelType == OvenModel.ModelType.mtG5)
+                    if (modelType == OvenModel.ModelType.mtG5)
                     {
                         SetName(menu.OvenConfiguration.OvenRevision.LabelByMenuLevel[glevel - 1], menu.OvenConfiguration.OvenRevision.OvenModel, glevel - 1);
                     }
-                    else if (ModelType == OvenModel.ModelType.mtHHD || ModelType == OvenModel.ModelType.mtHHD_PAN || ModelType == OvenModel.ModelType.mtHHS_PAN || ModelType == OvenModel.ModelType.mtI3_PBLX || ModelType == OvenModel.ModelType.mtHHS)
+                    else if (modelType == OvenModel.ModelType.mtHHD || modelType == OvenModel.ModelType.mtHHD_PAN || modelType == OvenModel.ModelType.mtHHS_PAN || modelType == OvenModel.ModelType.mtI3_PBLX || modelType == OvenModel.ModelType.mtHHS)
                     {
                         SetName(menu.OvenConfiguration.OvenRevision.LabelByMenuLevel[glevel - 1], menu.OvenConfiguration.OvenRevision.OvenModel, glevel - 1);
                     }
@@ -448,12 +448,12 @@ namespace ChefCommPlus.BusinessObjects
                 // With a 3-entry level table, child groups are numbered 1..n within this group.
                 // Otherwise the numbering continues from this group's own gIndex, using its value
                 // before the increment.
-                int gIndex1 = 0;
+                int childIndex = 0;
                 for (int i = 1; i < numRecipes + 1; i++)
                 {
                     GroupItem g = NewGroupItem();
                     if (itemLevels.Length == 3)
-                        g.Clear(menu, ++gIndex1, glevel + 1);
+                        g.Clear(menu, ++childIndex, glevel + 1);
                     else
                         g.Clear(menu, gIndex++, glevel + 1);
                 }

@@ -108,8 +108,8 @@ namespace ChefCommPlus.BusinessObjects
 			// field count therefore depends on the revision.
 			if (_ovenRevision.IdleIRTemp_IdleIRRange.Count > 0)
 			{
-				string value1 = NextValue();
-				_menu.IRIdleTemp = _ovenRevision.NearestIRCookTemperatureEntry(Temperature.InFahrenheit(int.Parse(value1)));
+				string irIdleTempValue = NextValue();
+				_menu.IRIdleTemp = _ovenRevision.NearestIRCookTemperatureEntry(Temperature.InFahrenheit(int.Parse(irIdleTempValue)));
 			}
 
 			// For each group, the layout is: name, then for each recipe: name, an IR temperature
@@ -229,9 +229,9 @@ namespace ChefCommPlus.BusinessObjects
 		/// </summary>
 		private string NextValue()
 		{
-			string values = _current.Current;
+			string value = _current.Current;
 			_hasNextValue = _current.MoveNext();
-			return values;
+			return value;
 		}
 
 		private bool HasNextValue()

@@ -248,9 +248,9 @@ namespace ChefCommPlus.BusinessObjects
 				// If the lookup throws, the stored entries are taken as they are, in place of any
 				// added before the failure.
 				_cookTemp.Clear();
-				foreach (TemperatureTableEntry ew in menuMemento.CookTemps)
+				foreach (TemperatureTableEntry cookTemp in menuMemento.CookTemps)
 				{
-					_cookTemp.Add(ew);
+					_cookTemp.Add(cookTemp);
 				}
 			}
 
@@ -268,9 +268,9 @@ namespace ChefCommPlus.BusinessObjects
                 catch
                 {
                     _irIdleTemp.Clear();
-                    foreach (TemperatureTableEntry ew in menuMemento.IRIdleTemps)
+                    foreach (TemperatureTableEntry irIdleTemp in menuMemento.IRIdleTemps)
                     {
-                        _irIdleTemp.Add(ew);
+                        _irIdleTemp.Add(irIdleTemp);
                     }
                 }
             }
@@ -944,9 +944,9 @@ namespace ChefCommPlus.BusinessObjects
         {
             if (item != null && item is RecipeItem)
             {
-                RecipeItem ri = (RecipeItem)item;
+                RecipeItem recipeItem = (RecipeItem)item;
                 // Counts recipes that are not marked empty.
-                if (!ri.MenuRecipe.EmptyRecipe)
+                if (!recipeItem.MenuRecipe.EmptyRecipe)
                     result += 1;
             }
             else

@@ -30,9 +30,9 @@ namespace ChefCommPlus.BusinessObjects
 		public bool IsGroupDifferent(GroupItem groupItem)
 		{
 			_depDifferences.OnGet();
-			GroupDifference spot;
-			if (groupItem != null && _groupDifferences.TryGetValue(groupItem, out spot))
-				return spot.Different;
+			GroupDifference difference;
+			if (groupItem != null && _groupDifferences.TryGetValue(groupItem, out difference))
+				return difference.Different;
 			// An item with no counterpart, or a null item, counts as different.
 			return true;
 		}
@@ -40,9 +40,9 @@ namespace ChefCommPlus.BusinessObjects
 		public bool IsRecipeDifferent(RecipeItem recipeItem)
 		{
 			_depDifferences.OnGet();
-			RecipeDifference spot;
-			if (recipeItem != null && _recipeDifferences.TryGetValue(recipeItem, out spot))
-				return spot.Different;
+			RecipeDifference difference;
+			if (recipeItem != null && _recipeDifferences.TryGetValue(recipeItem, out difference))
+				return difference.Different;
 			return true;
 		}
 

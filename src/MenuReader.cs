@@ -147,8 +147,8 @@ namespace ChefCommPlus.BusinessObjects
 
         protected override void AddRecipe(Menu menu, GroupItem groupItem, int index, MenuRecipe recipe)
         {
-            RecipeItem ri = groupItem.NewRecipeItem(index);
-            ri.MenuRecipe = recipe;
+            RecipeItem recipeItem = groupItem.NewRecipeItem(index);
+            recipeItem.MenuRecipe = recipe;
         }
 
         protected override MenuRecipe CreateRecipe(Menu menu, string recipeReferenceId)
@@ -201,8 +201,8 @@ namespace ChefCommPlus.BusinessObjects
         {
             if (menu.OvenConfiguration == null)
                 throw new Exception(string.Format("The menu requires an oven configuration named {0}.", _ovenConfigurationID));
-            OvenRevision.RevisionType rs = OvenRevision.GetRevisionType(menu.OvenConfiguration.OvenRevision.RevisionID);
-            if (rs == OvenRevision.RevisionType.rtHHC3240)
+            OvenRevision.RevisionType revisionType = OvenRevision.GetRevisionType(menu.OvenConfiguration.OvenRevision.RevisionID);
+            if (revisionType == OvenRevision.RevisionType.rtHHC3240)
             {
                 if (menu.OvenConfiguration.OvenRevision.GasConveyorProfileTempRange.Count < profileTempIndex || profileTempIndex < 1)
                     throw new Exception("The profile temperature index is out of range");
@@ -256,9 +256,9 @@ namespace ChefCommPlus.BusinessObjects
         {
             if (menu.OvenConfiguration == null)
                 throw new Exception(string.Format("The menu requires an oven configuration named {0}.", _ovenConfigurationID));
-            OvenCookMode ourMode = menu.OvenConfiguration.OvenRevision.OvenModel.LookupOvenCookMode(cookModeType);
-            MenuRecipeCookMode realizedMode = recipeEvent.GetRecipeCookMode(ourMode);
-            realizedMode.PercentPower = percentPower;
+            OvenCookMode ovenCookMode = menu.OvenConfiguration.OvenRevision.OvenModel.LookupOvenCookMode(cookModeType);
+            MenuRecipeCookMode recipeCookMode = recipeEvent.GetRecipeCookMode(ovenCookMode);
+            recipeCookMode.PercentPower = percentPower;
         }
 
         protected override void AddRecipeEventCookModeRange(Menu menu, MenuRecipeEvent recipeEvent,
@@ -268,9 +268,9 @@ namespace ChefCommPlus.BusinessObjects
             {
                 throw new Exception(string.Format("The menu requires an oven configuration named {0}.", _ovenConfigurationID));
             }
-            OvenCookMode ourMode = menu.OvenConfiguration.OvenRevision.OvenModel.LookupOvenCookMode(cookModeType);
-            MenuRecipeCookMode realizedMode = recipeEvent.GetRecipeCookMode(ourMode);
-            realizedMode.RangeValue = rangeValue;
+            OvenCookMode ovenCookMode = menu.OvenConfiguration.OvenRevision.OvenModel.LookupOvenCookMode(cookModeType);
+            MenuRecipeCookMode recipeCookMode = recipeEvent.GetRecipeCookMode(ovenCookMode);
+            recipeCookMode.RangeValue = rangeValue;
         }
 
         protected override void SetRecipeEventInstruction(Menu menu, MenuRecipeEvent recipeEvent,

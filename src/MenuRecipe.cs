@@ -701,8 +701,8 @@ namespace ChefCommPlus.BusinessObjects
 					// The IR table must hold at least one entry here: its first and last entries
 					// give the range in the message.
 					int minimum = ovenConfiguration.OvenRevision.IdleIRTemp_IdleIRRange[0].Fahrenheit;
-					int index = ovenConfiguration.OvenRevision.IdleIRTemp_IdleIRRange.Count;
-					int maximum = ovenConfiguration.OvenRevision.IdleIRTemp_IdleIRRange[index - 1].Fahrenheit;
+					int count = ovenConfiguration.OvenRevision.IdleIRTemp_IdleIRRange.Count;
+					int maximum = ovenConfiguration.OvenRevision.IdleIRTemp_IdleIRRange[count - 1].Fahrenheit;
 					if (IRCookTemp == null)
 						return string.Format("IR Cook Temperature must be entered in the range from {0}F to {1}F", minimum, maximum);
 				}
@@ -788,9 +788,9 @@ namespace ChefCommPlus.BusinessObjects
 		{
 			get
 			{
-				bool CookTimeEmpty = false, PrimaryCookTimeEmpty = false;
-				if (CookTime == TimeSpan.Zero) CookTimeEmpty = true;
-				if (PrimaryCookTime == TimeSpan.Zero) PrimaryCookTimeEmpty = true;
+				bool cookTimeEmpty = false, primaryCookTimeEmpty = false;
+				if (CookTime == TimeSpan.Zero) cookTimeEmpty = true;
+				if (PrimaryCookTime == TimeSpan.Zero) primaryCookTimeEmpty = true;
 				int totalTime = 0;
 				int totalTimePrimary = 0;
 				foreach (MenuRecipeEvent recipeEvent in RecipeEvents)
@@ -801,7 +801,7 @@ namespace ChefCommPlus.BusinessObjects
 				{
 					totalTimePrimary += recipeEvent.PercentTimePrimary;
 				}
-				if (CookTimeEmpty && totalTime == 0 && PrimaryCookTimeEmpty && totalTimePrimary == 0)
+				if (cookTimeEmpty && totalTime == 0 && primaryCookTimeEmpty && totalTimePrimary == 0)
 					return true;
 				else
 					return false;
@@ -812,8 +812,8 @@ namespace ChefCommPlus.BusinessObjects
 		/// </summary>
 		public bool InvalidRecipe(OvenConfiguration ovenConfiguration)
 		{
-			string valid = ValidateEvents(ovenConfiguration);
-			if (!EmptyRecipe && valid != null) return true;
+			string validationResult = ValidateEvents(ovenConfiguration);
+			if (!EmptyRecipe && validationResult != null) return true;
 			else return false;
 		}
 
@@ -893,9 +893,9 @@ namespace ChefCommPlus.BusinessObjects
 			}
 
 			ClearRecipeEvents();
-			int eventIndex = ovenConfiguration.OvenRevision.RecipeEvents_EventsPerRecipe;
+			int eventCount = ovenConfiguration.OvenRevision.RecipeEvents_EventsPerRecipe;
 			// add set of recipe events
-			for (int i = 0; i < eventIndex; ++i)
+			for (int i = 0; i < eventCount; ++i)
 			{
 				MenuRecipeEvent recipeEvent = NewRecipeEvent();
 				SetCookModeDefaults(ovenConfiguration, recipeEvent, modelType);
@@ -992,9 +992,9 @@ namespace ChefCommPlus.BusinessObjects
 			if (!result) return false;
 
 			// An empty list and a list holding one empty string count as the same empty name.
-			bool DWeempty = DisplayName.Count == 0 || (DisplayName.Count == 1 && DisplayName[0].Equals(""));
-			bool DWMempty = that.DisplayName.Count == 0 || (that.DisplayName.Count == 1 && that.DisplayName[0].Equals(""));
-			if (DWeempty && DWMempty)
+			bool thisNameEmpty = DisplayName.Count == 0 || (DisplayName.Count == 1 && DisplayName[0].Equals(""));
+			bool thatNameEmpty = that.DisplayName.Count == 0 || (that.DisplayName.Count == 1 && that.DisplayName[0].Equals(""));
+			if (thisNameEmpty && thatNameEmpty)
 			{
 				// do nothing here
 			}

@@ -83,9 +83,9 @@ namespace ChefCommPlus.BusinessObjects
             _activeOvenConfigurations.Clear();
             try
             {
-                using (Stream menuFileStream = FileUtil.OpenResourceFileStream("ovenconfiguration.xml"))
+                using (Stream configurationFileStream = FileUtil.OpenResourceFileStream("ovenconfiguration.xml"))
                 {
-                    OvenConfigurationSerializer.ReadFile(menuFileStream, _ovenConfigurations);
+                    OvenConfigurationSerializer.ReadFile(configurationFileStream, _ovenConfigurations);
                 }
             }
             catch (Exception)
@@ -109,9 +109,9 @@ namespace ChefCommPlus.BusinessObjects
                 {
                     // A user file is read into the active list as new objects, not entries shared
                     // with the full list, and any exception here is not caught.
-                    using (Stream menuFileStream = FileUtil.OpenDataFileStream("ovenconfiguration.xml"))
+                    using (Stream configurationFileStream = FileUtil.OpenDataFileStream("ovenconfiguration.xml"))
                     {
-                        OvenConfigurationSerializer.ReadFile(menuFileStream, _activeOvenConfigurations);
+                        OvenConfigurationSerializer.ReadFile(configurationFileStream, _activeOvenConfigurations);
                     }
                 }
       }

@@ -7,12 +7,12 @@ namespace ChefCommPlus.BusinessObjects
     {
         public static void WriteOvenConfigurations(XmlWriter writer, ICollection<OvenConfiguration> ovenConfigurations)
         {
-            string OvenNS = "http://www.ixnerel.com/ovenConfig";
+            string OvenConfigurationNS = "http://www.ixnerel.com/ovenConfig";
             writer.WriteStartDocument();
             writer.WriteWhitespace("\n");
             // The namespace and names must match what OvenConfigurationParser expects, so a
             // written file can be read back.
-            writer.WriteStartElement("x", "ovenConfigurations", OvenNS);
+            writer.WriteStartElement("x", "ovenConfigurations", OvenConfigurationNS);
             writer.WriteAttributeString("xsi", "schemaLocation", "http://www.w3.org/2001/XMLSchema-instance", "http://www.ixnerel.com/ovenConfig http://www.ixnerel.com/ovenConfig.xsd");
             foreach (OvenConfiguration ovenConfiguration in ovenConfigurations)
             {

@@ -132,9 +132,9 @@ namespace ChefCommPlus.BusinessObjects
                 IEnumerator<string> enumerator = _rangeValues.Keys.GetEnumerator();
                 while (enumerator.MoveNext())
                 {
-                    int ctr;
-                    _rangeValues.TryGetValue(enumerator.Current, out ctr);
-                    if (ctr == value)
+                    int levelValue;
+                    _rangeValues.TryGetValue(enumerator.Current, out levelValue);
+                    if (levelValue == value)
                     {
                         val = enumerator.Current;
                         break;

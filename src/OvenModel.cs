@@ -107,9 +107,9 @@ namespace ChefCommPlus.BusinessObjects
         /// </summary>
         public OvenRevision NewRevision(string revisionID)
         {
-            OvenRevision oven = new OvenRevision(this, revisionID);
-            _revisions.Add(oven);
-            return oven;
+            OvenRevision ovenRevision = new OvenRevision(this, revisionID);
+            _revisions.Add(ovenRevision);
+            return ovenRevision;
         }
         /// <summary>
         /// The live list is returned, so callers can add or remove revisions without going through
@@ -283,16 +283,16 @@ namespace ChefCommPlus.BusinessObjects
     /// Wraps an object with a one-way defined flag. The first SetDefined marks it and hands back
     /// the object; a second call throws. This lets a definition that appears twice be caught.
     /// </summary>
-    internal class Marked<Type>
+    internal class Marked<T>
     {
 
-        public Marked(Type obj)
+        public Marked(T obj)
         {
             _obj = obj;
             _defined = false;
         }
 
-        public Type Obj
+        public T Obj
         {
             get { return _obj; }
             set { _obj = value; }
@@ -305,14 +305,14 @@ namespace ChefCommPlus.BusinessObjects
         /// Once set, the flag never clears, so the same wrapper rejects every definition after the
         /// first.
         /// </summary>
-        public Type SetDefined()
+        public T SetDefined()
         {
             if (_defined)
                 throw new Exception("Duplicate object discovered.");
             _defined = true;
             return _obj;
         }
-        private Type _obj;
+        private T _obj;
         private bool _defined;
     }
 

@@ -131,7 +131,7 @@ namespace ChefCommPlus.BusinessObjects
             // Reused for a modeRange's label and then for each modeRangeEntry's rangeLabel.
             // AddCookModeRangeLevel therefore has to run in the modeRange Begin, before the
             // entries overwrite it.
-            StringBuilder ovenModelCookModelLabel = new StringBuilder();
+            StringBuilder ovenModelCookModeLabel = new StringBuilder();
             StringBuilder ovenModelCookModeMinValue = new StringBuilder();
             StringBuilder ovenModelCookModeMaxValue = new StringBuilder();
             // Reused to hold each modeRangeEntry's rangeValue as well as a mode's increment.
@@ -232,21 +232,21 @@ namespace ChefCommPlus.BusinessObjects
                                         .End( delegate { SetOvenModelDisplay( _ovenDatabaseStack.Peek(), _ovenModelStack.Peek(),  Int32.Parse( ovenModelDisplayNumVisibleItems.ToString() ), Int32.Parse( ovenModelDisplayMaxItems.ToString() ), Int32.Parse( ovenModelDisplayNumItemLabelRows.ToString() ), Int32.Parse( ovenModelDisplayNumItemLabelCharPerRow.ToString() ), Int32.Parse( ovenModelDisplayNumGroupLabelCharPerRow.ToString() ), ovenModelEventMsgIconSupport.ToString(), Int32.Parse( ovenModelIconWidth.Length > 0 ? ovenModelIconWidth.ToString() : "0"  ), Int32.Parse( ovenModelIconHeight.Length > 0 ? ovenModelIconHeight.ToString() : "0" ), Convert.FromBase64String(ovenModelDisplayImage.ToString()) ); } ) )
                                 .One( "cookModes", new Element().ZeroToMany( "mode", 
                                     new Element().RequiredAttribute( "mode", ovenModelCookModeID )
-                                        .RequiredAttribute( "label", ovenModelCookModelLabel )
+                                        .RequiredAttribute( "label", ovenModelCookModeLabel )
                                         .RequiredAttribute( "minValue", ovenModelCookModeMinValue )
                                         .RequiredAttribute( "maxValue", ovenModelCookModeMaxValue )
                                         .RequiredAttribute( "increment", ovenModelCookModeIncrement )
-                                        .End( delegate { AddCookMode( _ovenDatabaseStack.Peek(), _ovenModelStack.Peek(),  ovenModelCookModeID.ToString(), ovenModelCookModelLabel.ToString(), Int32.Parse( ovenModelCookModeMinValue.ToString() ), Int32.Parse( ovenModelCookModeMaxValue.ToString() ), Int32.Parse( ovenModelCookModeIncrement.ToString() ) ); } ) )
+                                        .End( delegate { AddCookMode( _ovenDatabaseStack.Peek(), _ovenModelStack.Peek(),  ovenModelCookModeID.ToString(), ovenModelCookModeLabel.ToString(), Int32.Parse( ovenModelCookModeMinValue.ToString() ), Int32.Parse( ovenModelCookModeMaxValue.ToString() ), Int32.Parse( ovenModelCookModeIncrement.ToString() ) ); } ) )
                                     .ZeroToMany( "modeRange", 
                                         new Element().RequiredAttribute( "mode", ovenModelCookModeID )
-                                            .RequiredAttribute( "label", ovenModelCookModelLabel )
+                                            .RequiredAttribute( "label", ovenModelCookModeLabel )
                                             .RequiredAttribute( "numLevels", ovenModelCookModeRangeLevels )
-                                            .Begin( delegate { AddCookModeRangeLevel( _ovenDatabaseStack.Peek(), _ovenModelStack.Peek(), ovenModelCookModeID.ToString(), ovenModelCookModelLabel.ToString(), Int32.Parse( ovenModelCookModeRangeLevels.ToString() ) ); } )
+                                            .Begin( delegate { AddCookModeRangeLevel( _ovenDatabaseStack.Peek(), _ovenModelStack.Peek(), ovenModelCookModeID.ToString(), ovenModelCookModeLabel.ToString(), Int32.Parse( ovenModelCookModeRangeLevels.ToString() ) ); } )
                                             .OneToMany( "modeRangeEntry", 
                                             new Element()
-                                            .RequiredAttribute( "rangeLabel", ovenModelCookModelLabel )
+                                            .RequiredAttribute( "rangeLabel", ovenModelCookModeLabel )
                                             .RequiredAttribute( "rangeValue", ovenModelCookModeIncrement )
-                                        .End( delegate { AddCookModeRange( _ovenDatabaseStack.Peek(), _ovenModelStack.Peek(), ovenModelCookModeID.ToString(), ovenModelCookModelLabel.ToString(), Int32.Parse( ovenModelCookModeIncrement.ToString() ) ); } ) )
+                                        .End( delegate { AddCookModeRange( _ovenDatabaseStack.Peek(), _ovenModelStack.Peek(), ovenModelCookModeID.ToString(), ovenModelCookModeLabel.ToString(), Int32.Parse( ovenModelCookModeIncrement.ToString() ) ); } ) )
                                         .End( delegate { } ) ) )
                                 .One( "dataTransferModes", new Element().ZeroToMany("dataTransferMode", 
                                     new Element().RequiredAttribute("type", ovenDataTransferModeType)

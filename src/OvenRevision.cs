@@ -111,11 +111,11 @@ namespace ChefCommPlus.BusinessObjects
                 // Clearing first is needed because DuplicateFahrenheitEntry checks against this
                 // list while it is being filled.
                 _idleIRTemp_IdleIRRangeF.Clear();
-                foreach (TemperatureTableEntry tent in _idleIRTemp_IdleIRRange)
+                foreach (TemperatureTableEntry entry in _idleIRTemp_IdleIRRange)
                 {
-                    if (!DuplicateFahrenheitEntry(tent))
+                    if (!DuplicateFahrenheitEntry(entry))
                     {
-                        _idleIRTemp_IdleIRRangeF.Add(tent);
+                        _idleIRTemp_IdleIRRangeF.Add(entry);
                     }
                 }
 
@@ -129,9 +129,9 @@ namespace ChefCommPlus.BusinessObjects
         /// </summary>
         private bool DuplicateFahrenheitEntry(TemperatureTableEntry curTemp)
         {
-            foreach (TemperatureTableEntry tent in _idleIRTemp_IdleIRRangeF)
+            foreach (TemperatureTableEntry entry in _idleIRTemp_IdleIRRangeF)
             {
-                if (tent.Fahrenheit == curTemp.Fahrenheit)
+                if (entry.Fahrenheit == curTemp.Fahrenheit)
                     return true;
             }
 

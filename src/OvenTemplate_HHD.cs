@@ -243,20 +243,20 @@ namespace ChefCommPlus.BusinessObjects
                 // This cast assumes the embedded PNG loads as a Bitmap, which Image.FromStream
                 // returns for raster formats.
                 Bitmap b = (Bitmap)_faceplate;
-                // The top half is Height - hk rows, so for an odd height the extra row goes to the
-                // top half. For example, a height of 701 gives hk = 350, a top half of 351 rows
-                // and a bottom half starting at Y = 350.
-                int hk = b.Height / 2;
-                Rectangle r = new Rectangle(0, 0, b.Width, b.Height - hk);
-                // Bottom variants take the same-sized rectangle starting at hk, so both halves
-                // share the group button and label coordinates below.
-                if (!_top) r.Y = hk;
+                // The top half is Height - halfHeight rows, so for an odd height the extra row goes
+                // to the top half. For example, a height of 701 gives halfHeight = 350, a top half
+                // of 351 rows and a bottom half starting at Y = 350.
+                int halfHeight = b.Height / 2;
+                Rectangle r = new Rectangle(0, 0, b.Width, b.Height - halfHeight);
+                // Bottom variants take the same-sized rectangle starting at halfHeight, so both
+                // halves share the group button and label coordinates below.
+                if (!_top) r.Y = halfHeight;
                 // Clone copies the pixels into a new bitmap, so the button rectangles are in the
                 // coordinates of the half image, not the full resource. The full image is then
                 // disposed.
-                Bitmap nb = b.Clone(r, b.PixelFormat);
+                Bitmap half = b.Clone(r, b.PixelFormat);
                 b.Dispose();
-                _faceplate = nb;
+                _faceplate = half;
             }
         }
 
