@@ -44,8 +44,8 @@ namespace ChefCommPlus.BusinessObjects
 		/// </summary>
 		public bool Contains(MenuRecipe recipe)
 		{
-			foreach (GroupItem gi in GroupItems)
-				if (gi != null && gi.Contains(recipe))
+			foreach (GroupItem groupItem in GroupItems)
+				if (groupItem != null && groupItem.Contains(recipe))
 				{
 					return true;
 				}

@@ -121,8 +121,8 @@ namespace ChefCommPlus.BusinessObjects
         }
 
         /// <summary>
-        /// Builds a range-style cook mode and appends it. minValue, maxValue and increment are
-        /// passed through without checks here, and a repeated id is not refused.
+        /// Builds a normal cook mode (min, max, increment) and appends it. minValue, maxValue and
+        /// increment are passed through without checks here, and a repeated id is not refused.
         /// </summary>
         public OvenCookMode NewCookMode(string id, string name, int minValue, int maxValue, int increment)
         {

@@ -40,8 +40,8 @@ namespace ChefCommPlus.BusinessObjects
 			if (obj == this) return true;
 			else if (obj == null) return false;
 			else if (obj.GetType() != GetType()) return false;
-			RecipeDifference rd = (RecipeDifference)obj;
-			return _first == rd._first && _second == rd._second;
+			RecipeDifference other = (RecipeDifference)obj;
+			return _first == other._first && _second == other._second;
 		}
 
 

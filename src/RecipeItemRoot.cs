@@ -73,9 +73,9 @@ namespace ChefCommPlus.BusinessObjects
 
 		public bool Contains(MenuRecipe recipe)
 		{
-			foreach (RecipeItem ri in RecipeItems)
+			foreach (RecipeItem recipeItem in RecipeItems)
 			{
-				if (ri != null && ri.Contains(recipe))
+				if (recipeItem != null && recipeItem.Contains(recipe))
 				{
 					return true;
 				}
